@@ -402,7 +402,7 @@ namespace CL15
                             CL16G.Sound.Play_CofeeSound(CL15SoundControler.COFFEE_SOUND.SELECT_POINT);
                         }
                     }
-                    if (CL16G.MI.B_Order != JALVOTEC_INPUT.ORDER.NONE)
+                    if (CL16G.MI.B_Order != MainInterface.BUTTON_ORDER.NO)
                     {
                         CurMode = Mode.FADEOUT;
                     }

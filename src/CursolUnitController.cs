@@ -89,13 +89,13 @@ namespace CL15
 			{
 				case TYPE.SET:
 					//移動先 //ユニット名表示
-					CL16G.UMark.Draw(UnitNum_S_ForSet, x, y, -1, 255);
+					CL16G.UMark.Draw(UnitNum_S_ForSet, x, y, -1, 255, false, null, -1, -1, UnitMark.FRONT_TEX.NO);
 					break;
 				case TYPE.MOVE:
 					// PoDir is cast to the slot index, so LEFT means Unit[0] and RIGHT means
 					// Unit[1].
 					int umark_num = GameG_CL15.MapPoList[PoNum].Unit[(int)PoDir].BaseUnitNum;
-					CL16G.UMark.Draw(umark_num, x, y, -1, 255);
+					CL16G.UMark.Draw(umark_num, x, y, -1, 255, false, null, -1, -1, UnitMark.FRONT_TEX.NO);
 					break;
 				case TYPE.SET_NAISEI:
 					CL16G.UMark.DrawNaisei((NaiseiParam.NAISEI_TYPE)(UnitNum_S_ForSet), UnitMark.WAKU_TYPE.NO, x, y, 255);					//枠のタイプはできるだけ

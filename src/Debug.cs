@@ -1,5 +1,5 @@
 using Dd_LIB;
-using Dd_LIB.GV;
+using static Dd_LIB.GV;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Dd_LIB;
-using Dd_LIB.GV;
+using static Dd_LIB.GV;
 using Microsoft.Xna.Framework;
 
 namespace CL15
@@ -182,7 +182,7 @@ namespace CL15
                         add2 = 22;
                     }
 
-                    int tex_num = CL15D.GetInt(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.MA_NUM_0 + add, this.EveSNum);
+                    int tex_num = CL15D.GetInt(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.SAY_MA1_GRA + add, this.EveSNum);
                     // tex_num picks the expression frame. It must be below the frame count for
                     // that character's CharaTex entry.
                     this.CharaTex[this.MaNum[i]].ChangeUseVertexNum(tex_num);
@@ -190,7 +190,7 @@ namespace CL15
                     this.CharaNameTex.ChangeUseVertexNum(this.MaNum[i]);
                     this.CharaNameTex.Draw(200, 215 + 95 * count + add2, alpha);
                     this.FukidashiTex.Draw(280, 145 + 95 * count + add2, alpha);
-                    string mes = CL15D.GetString(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.MESSAGE_0 + add, this.EveSNum);
+                    string mes = CL15D.GetString(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.SAY_MA1_COMMENT + add, this.EveSNum);
                     string[] mes_cnt = mes.Split('\n');
                     int add_y = 0;
                     // Vertically centres the balloon text by its line count. Four or more lines

@@ -1,7 +1,6 @@
 using System;
 using Dd_LIB;
 using Microsoft.Xna.Framework;
-using System.Windows.Forms;
 using System.Collections.Generic;
 using Dd_LIB_SECOND;
 namespace CL15

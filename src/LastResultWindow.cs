@@ -1,6 +1,5 @@
 using Dd_LIB;
 using Dd_LIB.GRP3D;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;

@@ -238,19 +238,19 @@ namespace CL15 {
 		//あくまで、なにも設定されていない場所に置いてくれ
 		public void SetUnit( int po_num, int popart_num, int unit_snum, int hp, bool isturnend, int seiryoku, int player_seiryoku ) {
 			bool is_bosu_unit = false;
-			if( CL15D.GetInt( CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, unit_snum ) == (int)DUNIT.TYPE_NUM.BOSS ) {
+			if( CL15D.GetInt( CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, unit_snum ) == 4 ) {
 				is_bosu_unit = true;
 			}
 
 			int addhp = 0;
 			//ボスユニットに置いては、ＨＰ補正を入れない。
 			if( seiryoku != player_seiryoku && !is_bosu_unit ) {
-				if( (int)GameG_CL15.SeiryokuList[seiryoku].SType == (int)Seiryoku.STYPE.MAIN ) {
+				if( (int)GameG_CL15.SeiryokuList[seiryoku].SType == (int)SeiryokuParam.SeiryokuType.MAIN ) {
 					addhp = CL15D.GetInt( CL15D.FORMAT.MAPINFO, 0, DMAPINFO.LV_MAIN, GameG_CL15.CurSyahon );
 				} else {
 					addhp = CL15D.GetInt( CL15D.FORMAT.MAPINFO, 0, DMAPINFO.LV_TIHOU, GameG_CL15.CurSyahon );
 				}
-				addhp = (int)( addhp * GameG_CL15.ItemList[(int)CL15C.ITEM.SYOURYOURITU].ItemSyoriCalc() );
+				addhp = (int)( addhp * GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Yuganda_Renzu].ItemSyoriCalc() );
 			}
 
 			GameG_CL15.MapPoList[po_num].SetUnit( popart_num, unit_snum, hp + addhp, true );
@@ -279,13 +279,13 @@ namespace CL15 {
 		/// </summary>
 		public void SetNaisei( int po_num, int naisei_type, int seiryoku ) {
 			switch( naisei_type ) {
-				case (int)DNAISEI.NAISEI_TYPE.HATTEN:
+				case (int)NaiseiParam.NAISEI_TYPE.TOSHI_KAIHATU:
 					GameG_CL15.MapPoList[po_num].Hatten += 4;
 					if( GameG_CL15.MapPoList[po_num].Hatten > 999 ) {
 						GameG_CL15.MapPoList[po_num].Hatten = 999;
 					}
 					break;
-				case (int)DNAISEI.NAISEI_TYPE.BOTH:
+				case (int)NaiseiParam.NAISEI_TYPE.MATCHI_KAIHATU:
 					GameG_CL15.MapPoList[po_num].Hatten += 2;
 					if( GameG_CL15.MapPoList[po_num].Hatten > 999 ) {
 						GameG_CL15.MapPoList[po_num].Hatten = 999;
@@ -296,7 +296,7 @@ namespace CL15 {
 						GameG_CL15.MapPoList[po_num].Kaihatsu = 999;
 					}
 					break;
-				case (int)DNAISEI.NAISEI_TYPE.KAIHATSU:
+				case (int)NaiseiParam.NAISEI_TYPE.KAITAKU:
 					GameG_CL15.MapPoList[po_num].Kaihatsu += 4;
 					if( GameG_CL15.MapPoList[po_num].Kaihatsu > 999 ) {
 						GameG_CL15.MapPoList[po_num].Kaihatsu = 999;
@@ -304,7 +304,7 @@ namespace CL15 {
 					break;
 				// Propaganda raises goodwill in both directions between the acting faction and the
 				// target territory's owner.
-				case (int)DNAISEI.NAISEI_TYPE.PROPAGANDA:
+				case (int)NaiseiParam.NAISEI_TYPE.PROPAGANDA:
 					int my = GameG_CL15.MapPoList[po_num].CurSeiryoku;
 
 					GameG_CL15.SeiryokuList[seiryoku].YuukouList[my] += 4;
@@ -317,7 +317,7 @@ namespace CL15 {
 						GameG_CL15.SeiryokuList[my].YuukouList[seiryoku] = 100;
 					}
 					break;
-				case (int)DNAISEI.NAISEI_TYPE.HOJIN:
+				case (int)NaiseiParam.NAISEI_TYPE.HOJIN:
 					// Each use takes 5 guard; when guard reaches 0 or less, it resets to 20 and
 					// halves the HP of the units present, never taking any below 1.
 					GameG_CL15.MapPoList[po_num].Guard -= 5;
@@ -363,7 +363,7 @@ namespace CL15 {
 				// The cursored list number is offset by 10 and shifted into the range that starts
 				// at UNIT_MAKOUSYOU_START; for example, 12 maps to UNIT_MAKOUSYOU_START + 2.
 				int my_listnum = cursoled_unitlistnum - 10 + CL15C.UNIT_MAKOUSYOU_START;
-				if( CL15D.GetInt( CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, GameG_CL15.UnitList[my_listnum].BaseUnitNum ) == (int)DUNIT.TYPE_NUM.TOWER ) {
+				if( CL15D.GetInt( CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, GameG_CL15.UnitList[my_listnum].BaseUnitNum ) == 2 ) {
 					// For a tower unit, makousyou_my holds the territory where it is already
 					// placed, or -2 when it is placed nowhere; a -2 then lights up every player
 					// slot below.
@@ -416,7 +416,7 @@ namespace CL15 {
 							select_num = tyousasi_num;//メニューの領域じゃなければ次へ
 							sel_po_part = tyousasi_partnum;
 							curstatus = 0;
-						} else if( GV.P_Input.GetButtonData( BUTTONDATA.LEFT ) == BUTTONSTATUS.NOW_PRESS && before_curstatus == -1 && curunitstatus == CursolUnitController.TYPE.END ) {
+						} else if( GV.P_Input.GetButtonData( BUTTONDATA.LEFT ) == BUTTONSTATUS.NOW_PRESS && before_curstatus == -1 && curunitstatus == CursolUnitController.TYPE.NO ) {
 							curstatus = 1;
 							select_num = tyousasi_num;
 							sel_po_part = tyousasi_partnum;
@@ -596,9 +596,9 @@ namespace CL15 {
 				if( list[i].IsUse ) {
 					//マウスカーソルがある場合と無い場合で色を変える
 					if( list[i].Posi_X < po.X && po.X < list[i].Posi_X + 86 && list[i].Posi_Y < po.Y && po.Y < list[i].Posi_Y + 75 ) {
-						if( list[i].CurSeiryoku == GameG_CL15.PlayerSeiryoku && naiseitypedata == (int)DNAISEI.TARGET_TYPE.MY ) {
+						if( list[i].CurSeiryoku == GameG_CL15.PlayerSeiryoku && naiseitypedata == (int)NaiseiParam.TARGET_TYPE.MY ) {
 							tyousa_sinum = i;
-						} else if( list[i].CurSeiryoku != GameG_CL15.PlayerSeiryoku && naiseitypedata == (int)DNAISEI.TARGET_TYPE.ENEMY ) {
+						} else if( list[i].CurSeiryoku != GameG_CL15.PlayerSeiryoku && naiseitypedata == (int)NaiseiParam.TARGET_TYPE.ENEMY ) {
 							// An enemy territory is a valid target only if one of its first four
 							// neighbours is in use and owned by the player; an entry of -1 means
 							// no neighbour.

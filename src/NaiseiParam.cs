@@ -15,7 +15,17 @@ namespace CL15
             KAITAKU,
             BOUEI,
             SYUBIHEI,
+            PROPAGANDA,
+            HOJIN,
+        }
 
+        /// <summary>
+        /// DNAISEI.TARGETの値
+        /// </summary>
+        public enum TARGET_TYPE
+        {
+            MY,
+            ENEMY,
         }
 
         /// <summary>

@@ -2011,12 +2011,12 @@ namespace CL15
                             R_TargetUnitDamage = new int[2];
                             {
                                 Point p0 = CalcDamage(true, 0, po_list, false, -1, DamageRate, base_heal_amount, false, false);
-                                Point p1 = CalcDamage(true, 1, po_list, false, -1, DamageRate, base_heal_amount, false, false);
+                                Point p01 = CalcDamage(true, 1, po_list, false, -1, DamageRate, base_heal_amount, false, false);
                                 CalcHeal(base_po, base_popart, po_list, p0.Y);
                                 R_TargetUnitHP[0] = p0.X;
                                 R_TargetUnitDamage[0] = p0.Y;
-                                R_TargetUnitHP[1] = p1.X;
-                                R_TargetUnitDamage[1] = p1.Y;
+                                R_TargetUnitHP[1] = p01.X;
+                                R_TargetUnitDamage[1] = p01.Y;
                             }
                             if (st != UnitParam.UNIT_STATUS.NORMAL)
                             {
@@ -3615,7 +3615,7 @@ namespace CL15
         {
             for (int i = 0; i < 4; i++)
             {
-                if (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)((int)DMAP.NEXTPOINT1 + i), po1) == po2)
+                if (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)((int)DMAP.LINK_0 + i), po1) == po2)
                 {
                     return true;
                 }

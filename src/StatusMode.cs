@@ -153,10 +153,10 @@ namespace CL15
                                 CL16G.Coffee_Ref.MoveToCoffee(false);
                                 break;
                             case PrevGameMode.SELECT_SEIRYOKU:
-                                CL16G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.SELECT_SEIRYOKU);
+                                CL16G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.SELECT_SEIRYOKU, -1, false, false);
                                 break;
                             case PrevGameMode.SLG:
-                                CL16G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.MAIN_SLG);
+                                CL16G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.MAIN_SLG, -1, false, false);
                                 break;
                         }
                     }

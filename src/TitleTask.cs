@@ -293,7 +293,7 @@ namespace CL15
             {
                 //ゲームスタート
                 case 0:
-                    CL16G.Opening_Ref.MoveToOpening(true);
+                    CL16G.Opening_Ref.MoveToOpening(true, false);
                     break;
                 //データ呼び出し
                 case 1:

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Dd_LIB;
 using Dd_LIB_SECOND;
-using SLG_MainTask;
 
 namespace CL15
 {
