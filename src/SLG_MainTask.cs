@@ -227,7 +227,7 @@ namespace CL15
                 CL16G.MapPoCont.Draw_ForSelectSyahon(GameG_CL15.MapMove.X, GameG_CL15.MapMove.Y, 255);
             }
             
-            if (CL16G.FirstWindow.DrawSyahonSelectWindow(FirstWindowAlpha, GameG_CL15.CurSyahon) != (-1))
+            if (CL16G.FirstWindow.DrawSyahonSelectWindow(FirstWindowAlpha, GameG_CL15.CurSyahon) == (-2))
             {
                 NextMovetoMapNum = -2;
             }

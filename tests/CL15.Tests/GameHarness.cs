@@ -76,6 +76,21 @@ namespace CL15.Tests
             Frame();
         }
 
+        /// <summary>Reads a field of the game's objects, private ones too.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            System.Type t = o as System.Type ?? o.GetType();
+            System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static);
+            return (T)f.GetValue(o is System.Type ? null : o);
+        }
+
+        /// <summary>The strategy map task's current mode.</summary>
+        public static SLG_MainTask.MODE SlgMode
+        {
+            get { return Field<SLG_MainTask.MODE>(CL16G.SLG_Main_Ref, "CurMode"); }
+        }
+
         /// <summary>Runs frames until the condition holds; fails after the given seconds of game time.</summary>
         public void RunUntil(System.Func<bool> cond, float seconds = 120)
         {
