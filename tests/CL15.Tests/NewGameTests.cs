@@ -105,6 +105,26 @@ namespace CL15.Tests
         }
 
         [Fact]
+        public void FactionBarGoesToTheStatusScreenAndBackToTheModeWindow()
+        {
+            GameHarness g = ToModeWindow();
+            g.Click(600, 490);
+            g.RunUntil(() => GameHarness.SlgMode == SLG_MainTask.MODE.SELECT_SEIRYOKU, 10);
+
+            g.Click(860, 752);
+            g.RunUntil(() => CL16G.StatusMode_Ref.FuncNumber == 1, 5);
+            Assert.Equal(0, CL16G.SLG_Main_Ref.FuncNumber);
+            g.Frame(60);
+            g.RightClick(500, 400);
+            g.RunUntil(() => GameHarness.SlgMode == SLG_MainTask.MODE.SELECT_SEIRYOKU, 5);
+            Assert.Equal(2, CL16G.SLG_Main_Ref.FuncNumber);
+
+            g.Click(960, 752);
+            g.RunUntil(() => GameHarness.SlgMode == SLG_MainTask.MODE.SELECT_SYAHON, 5);
+            Assert.Equal(1, CL16G.SLG_Main_Ref.FuncNumber);
+        }
+
+        [Fact]
         public void StartGoesToThePlayersFirstTurnWithTheMapsMusic()
         {
             GameHarness g = ToStrategyMap();
