@@ -460,7 +460,9 @@ namespace CL15
             switch (mode)
             {
                 case Modes_CL15.PLAYWINDOW:
-                    CL16G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.SELECT_SYAHON, 0, true, false);
+                    //次の写本：選べるようになった最後のもの
+                    int next = System.Array.LastIndexOf(GameG_CL15.CanSelectSyahon, 1);
+                    CL16G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.SELECT_SYAHON, next, true, false);
                     break;
             }
         }

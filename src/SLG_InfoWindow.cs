@@ -290,6 +290,12 @@ namespace CL15
                     {
                         CurLastWindowAlpha = 1;
                     }
+                    //段を出し終えたら次の段へ(0:倍率、1:魔力値＋、2:メッセージ、3:ランク)
+                    if (CurLastWindowAlpha == 1 && CurLastWindowMesNum < 3)
+                    {
+                        CurLastWindowMesNum++;
+                        CurLastWindowAlpha = 0;
+                    }
 
                     // A click closes only game-end windows, and only once they are fully faded in.
                     // An ordinary turn-end window closes through EndWindowDraw instead.
@@ -318,6 +324,11 @@ namespace CL15
                             Alpha = 0;
                             CurMode = Mode.BLACK_FADE_OUT;
                             Black_Wait = 0.0f;
+                            //写本の終わりはカフェへ向かうフェードへ
+                            if (CurWindowType == WindowType.SYAHON_LAST)
+                            {
+                                CurMode = Mode.FADE_OUT_WAIT_FORLOOP;
+                            }
                         }
                     }
                     break;

@@ -396,8 +396,8 @@ namespace CL15
             GameG_CL15.TempHyouji = (-1);
             if (isneed_loadmap == true)
             {
-                GameG_CL15.CurSyahon = 0;
-                GameG_CL15.SetSyahon(0, true);
+                GameG_CL15.CurSyahon = mapnum;
+                GameG_CL15.SetSyahon(mapnum, true);
             }
             FadeAlpha = 255;
 
@@ -789,6 +789,12 @@ namespace CL15
                     F4_CurSelectedPointNum = CL16G.MapPoCont.Draw_ForSLGMain_Naisei(GameG_CL15.MapMove.X, GameG_CL15.MapMove.Y, 255, F4_SelectedNaiseiType);
                 }
             }
+            //宝箱
+            F4_TreasureItemNum = CL16G.TreasureCont.DrawAndInput(GameG_CL15.MapMove.X, GameG_CL15.MapMove.Y, 255, !is_window_draw, GameG_CL15.MapPoList, GameG_CL15.CurSyahon, GameG_CL15.PlayerSeiryoku);
+            if (F4_TreasureItemNum != (-1))
+            {
+                Func_GetItem(CL15D.GetInt(CL15D.FORMAT.TREASURE, 0, DTREASURE.ITEM_NUM, F4_TreasureItemNum));
+            }
             if (F4_CurSelectedPointNum != (-1))
             {
 
@@ -964,6 +970,15 @@ namespace CL15
                         InfoWindowCont.StartWindowDraw(SLG_InfoWindow.WindowType.TURNEND, SLG_InfoWindow.EndType.NO_POINT);
                         CL16G.Sound.Play_SLGSound(CL15SoundControler.SLG_SOUND.SYAHON_END);
                     }
+                    else if (GameG_CL15.CurTurn > GameG_CL15.MaxTurn)
+                    {
+                        //写本のターンが終わった:結果を出して魔力値を加え、カフェへ
+                        CurMode = MODE.ENEMY_SYAHONLAST_WINDOW;
+                        InfoWindowCont.StartWindowDraw(SLG_InfoWindow.WindowType.SYAHON_LAST, SLG_InfoWindow.EndType.CLEAR);
+                        CL16G.Sound.Play_SLGSound(CL15SoundControler.SLG_SOUND.SYAHON_END);
+                        GameG_CL15.CurMaryoku += GameG_CL15.CalcBonum_Total();
+                        GameG_CL15.ReviceGekihaAllData(GetPointNum(GameG_CL15.PlayerSeiryoku));
+                    }
                     else
                     {
                         CurMode = MODE.ENEMY_TURNEND_WINDOW;
@@ -1072,11 +1087,19 @@ namespace CL15
                     {
                         InfoWindowCont.EndWindowDraw();
                     }
+                    else if (InfoWindowCont.IsWindowDraw() == 3)
+                    {
+                        //白くなりきったらカフェブレイクへ
+                        CL16G.Coffee_Ref.MoveToCoffee(true);
+                        FuncNumber = 0;
+                        ismovingback = true;
+                    }
                     break;
             }
             if (ismovingback)
             {
                 InfoWindowCont.DrawWindow(true);
+                InfoWindowCont.Reset();
                 return;
             }
             else
