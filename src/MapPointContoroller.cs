@@ -304,7 +304,7 @@ namespace CL15 {
 					break;
 				// Propaganda raises goodwill in both directions between the acting faction and the
 				// target territory's owner.
-				case (int)NaiseiParam.NAISEI_TYPE.PROPAGANDA:
+				case (int)NaiseiParam.NAISEI_TYPE.BOUEI:
 					int my = GameG_CL15.MapPoList[po_num].CurSeiryoku;
 
 					GameG_CL15.SeiryokuList[seiryoku].YuukouList[my] += 4;
@@ -317,7 +317,7 @@ namespace CL15 {
 						GameG_CL15.SeiryokuList[my].YuukouList[seiryoku] = 100;
 					}
 					break;
-				case (int)NaiseiParam.NAISEI_TYPE.HOJIN:
+				case (int)NaiseiParam.NAISEI_TYPE.SYUBIHEI:
 					// Each use takes 5 guard; when guard reaches 0 or less, it resets to 20 and
 					// halves the HP of the units present, never taking any below 1.
 					GameG_CL15.MapPoList[po_num].Guard -= 5;

@@ -15,8 +15,7 @@ namespace CL15
             KAITAKU,
             BOUEI,
             SYUBIHEI,
-            PROPAGANDA,
-            HOJIN,
+
         }
 
         /// <summary>

@@ -175,6 +175,7 @@ namespace Dd_LIB
         public void End()
         {
             ProgStatus = STATUS_PROGRAM.END;
+            GV.P_Music.Stop();
             Tex2D.ReleaseSharedTextures();
         }
 

@@ -15,6 +15,13 @@ namespace CL15.Tests
             g.RunUntil(() => CL16G.Title_Ref.CurMode == TitleTask.Mode.MAINTITLE, 10);
             Assert.Equal(1, CL16G.Title_Ref.FuncNumber);
 
+            DdButton[] buttons = GameHarness.Field<DdButton[]>(CL16G.Title_Ref, "SelectButton");
+            Assert.Equal(3, buttons.Length);
+            g.MoveTo(480, 495);
+            g.Frame();
+            Assert.Equal(DdButton.ButtonStatus.O_MOVER, buttons[2].GetButtonStatus());
+            Assert.Equal(DdButton.ButtonStatus.NONF, buttons[0].GetButtonStatus());
+
             g.Click(480, 495);
             Assert.Equal(TitleTask.Mode.MAINTITLE_BUTTONCLICK, CL16G.Title_Ref.CurMode);
             g.RunUntil(() => GV.G_Main.IsEnd, 5);
