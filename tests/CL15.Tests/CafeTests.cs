@@ -18,27 +18,6 @@ namespace CL15.Tests
             return (SLG_InfoWindow)typeof(SLG_MainTask).GetField("InfoWindowCont", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CL16G.SLG_Main_Ref);
         }
 
-        /// <summary>New game by mouse: the given mode, OK, faction 0 (point 0), start → strategy map 0.</summary>
-        static GameHarness StartMap0(int mode)
-        {
-            GameHarness g = new GameHarness();
-            g.RunUntil(() => CL16G.Title_Ref.CurMode == TitleTask.Mode.MAINTITLE, 10);
-            g.Click(484, 406);
-            g.RunUntil(() => CL16G.SLG_Main_Ref.FuncNumber == 1, 200);
-            g.Frame(60);
-            g.Click(370, 178 + 33 * mode);
-            g.Click(630, 490);
-            g.RunUntil(() => CL16G.SLG_Main_Ref.FuncNumber == 2, 5);
-            g.Frame(30);
-            g.Click(490, 360);
-            g.RunUntil(() => CL16G.SLG_Main_Ref.FuncNumber == 3, 5);
-            g.Frame(60);
-            g.Click(450, 445);
-            g.RunUntil(() => CL16G.SLG_Main_Ref.FuncNumber == 4, 5);
-            g.Frame(30);
-            return g;
-        }
-
         /// <summary>Ends the turn and waits for the window at the start of the next player turn.</summary>
         static void EndTurn(GameHarness g)
         {
@@ -52,7 +31,7 @@ namespace CL15.Tests
         /// <summary>Plays map 0 to its end (the turns taken as played) and clicks the result window away.</summary>
         static GameHarness ToCafe()
         {
-            GameHarness g = StartMap0(MODE_ALL);
+            GameHarness g = NewGameTests.ToStrategyMap(MODE_ALL);
             GameG_CL15.CurTurn = GameG_CL15.MaxTurn;
             EndTurn(g);
             g.Click(512, 300);
@@ -91,7 +70,7 @@ namespace CL15.Tests
         [Fact]
         public void MapEndShowsTheResultCreditsItsMagicAndAClickLeadsToTheCafe()
         {
-            GameHarness g = StartMap0(MODE_ALL);
+            GameHarness g = NewGameTests.ToStrategyMap(MODE_ALL);
             Assert.Equal(150, GameG_CL15.MaxTurn);
             GameG_CL15.CurTurn = GameG_CL15.MaxTurn;
             GameG_CL15.Gekiha_Unit = 4;
@@ -123,7 +102,7 @@ namespace CL15.Tests
         public void MapEndComesOnlyAfterMaxTurnAndAfterTheTurnModesEnd()
         {
             // The turn before: an ordinary turn window, nothing credited.
-            GameHarness g = StartMap0(MODE_ALL);
+            GameHarness g = NewGameTests.ToStrategyMap(MODE_ALL);
             GameG_CL15.CurTurn = GameG_CL15.MaxTurn - 1;
             GameG_CL15.Gekiha_Unit = 4;
             GameG_CL15.CurMaryoku = 0;
@@ -132,7 +111,7 @@ namespace CL15.Tests
             Assert.Equal(0, GameG_CL15.CurMaryoku);
 
             // The 150-turn mode ends its game at turn 151, before the map's end.
-            g = StartMap0(MODE_TURN_150);
+            g = NewGameTests.ToStrategyMap(MODE_TURN_150);
             GameG_CL15.CurTurn = GameG_CL15.MaxTurn;
             GameG_CL15.Gekiha_Unit = 4;
             GameG_CL15.CurMaryoku = 0;
@@ -240,7 +219,7 @@ namespace CL15.Tests
         [Fact]
         public void ChestOnAnOwnedPointOpensOnClickAndStaysOpenAfterSaveAndLoad()
         {
-            GameHarness g = StartMap0(MODE_ALL);
+            GameHarness g = NewGameTests.ToStrategyMap(MODE_ALL);
             // Row 0 lies on point 5, which the player doesn't own: it doesn't open.
             g.Click(584, 135);
             Assert.Equal(0, GameG_CL15.ItemList[0].Level);

@@ -28,10 +28,11 @@ namespace CL15.Tests
             return g;
         }
 
-        /// <summary>OK on the mode window, then the faction at the given point, then start.</summary>
-        public static GameHarness ToStrategyMap()
+        /// <summary>The given mode and OK on the mode window, then the faction at point 0, then start.</summary>
+        public static GameHarness ToStrategyMap(int mode = 0)
         {
             GameHarness g = ToModeWindow();
+            g.Click(300, 175 + 33 * mode);
             g.Click(600, 490);
             g.RunUntil(() => GameHarness.SlgMode == SLG_MainTask.MODE.SELECT_SEIRYOKU, 10);
             g.Click(490, 360);
