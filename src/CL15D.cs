@@ -245,7 +245,7 @@ namespace CL15
 
             }
             sw.Write("EveParam");
-            if (EveParamList != null)
+            if (EveParamList != null && EveParamList.Count != 0)
             {
                 sw.Write(EveParamList.Count);
                 for (int r = 0; r < EveParamList.Count; r++)
@@ -256,8 +256,8 @@ namespace CL15
                         EveParamList[r][b].Save(sw);
                     }
                 }
-                // TargetCoffeeNum is written only after a non-empty parameter block. Load reads it
-                // only when the stored row count is not zero.
+                // TargetCoffeeNum is written only after a non-empty parameter block, as Load reads
+                // it only when the stored row count is not zero.
                 sw.Write(TargetCoffeeNum.ToString());
             }
             else

@@ -124,9 +124,8 @@ namespace CL15
                             this.SuujiMesTex.Draw(
                                 250 + 43 + 100 + this.GetUnitMojiSize(e_param.Target[0]) - 6,
                                 this.Posi_Y + 16, (int)alpha);
-                            // This draws whichever MaryokutiTex frame was last selected. Other
-                            // branches switch it to frame 1, so the frame carries over between
-                            // draws.
+                            // Frame 0 is the magic label, frame 1 the spirit label.
+                            this.MaryokutiTex.ChangeUseVertexNum(0);
                             this.MaryokutiTex.Draw(605, this.Posi_Y + 16, (int)alpha);
                             this.DrawSuuji(e_param.Dst_Maryoku, 670, this.Posi_Y + 16, alpha);
                             break;
@@ -135,9 +134,10 @@ namespace CL15
                                 UnitMark.WAKU_TYPE.ONE_BLACK, 287, this.Posi_Y + 1, alpha);
                             this.TargetSyahonMesTex.ChangeUseVertexNum(e_param.Target[0]);
                             this.TargetSyahonMesTex.Draw(250 + 43 + 70, this.Posi_Y + 16, (int)alpha);
-                            this.MaryokutiTex.ChangeUseVertexNum(1);
+                            // A map may cost magic instead of spirit, as IsCanSelect checks.
+                            this.MaryokutiTex.ChangeUseVertexNum(e_param.Dst_Maryoku > 0 ? 0 : 1);
                             this.MaryokutiTex.Draw(605, this.Posi_Y + 16, (int)alpha);
-                            this.DrawSuuji(e_param.Dst_Seishin, 670, this.Posi_Y + 16, alpha);
+                            this.DrawSuuji(e_param.Dst_Maryoku > 0 ? e_param.Dst_Maryoku : e_param.Dst_Seishin, 670, this.Posi_Y + 16, alpha);
                             break;
                         case 2:
                             CL16G.UMark.DrawItemMark(1,
@@ -163,6 +163,7 @@ namespace CL15
                             250 + 43 + 100 + this.GetUnitMojiSize(e_param.Target[i]) - 6,
                             this.Posi_Y + 5 + i * 24, (int)alpha);
                     }
+                    this.MaryokutiTex.ChangeUseVertexNum(0);
                     this.MaryokutiTex.Draw(605, this.Posi_Y + 16, (int)alpha);
                     this.DrawSuuji(e_param.Dst_Maryoku, 670, this.Posi_Y + 16, alpha);
                     break;
@@ -386,7 +387,7 @@ namespace CL15
             }
             else if (this.Makousyou.Count == 2)
             {
-                kind = DdFunc.GetRandomNum(0, 3);
+                kind = DdFunc.GetRandomNum(0, 5);
             }
             else
             {
@@ -591,9 +592,8 @@ namespace CL15
                 {
                     case 0:
                         GameG_CL15.UnitList[this.Target[i]].Lv += this.UpRate[i];
-                        // Only a level above 100 is reset, and it drops to 99. A level of exactly
-                        // 100 is kept.
-                        if (GameG_CL15.UnitList[this.Target[i]].Lv > 100)
+                        // The level is capped at 99, as GetExp caps it.
+                        if (GameG_CL15.UnitList[this.Target[i]].Lv > 99)
                         {
                             GameG_CL15.UnitList[this.Target[i]].Lv = 99;
                         }

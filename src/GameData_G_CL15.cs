@@ -233,11 +233,11 @@ namespace CL15
 						}
 					}
 
-					// An outside point (area -1) takes whatever faction id was most recently
-					// assigned, -1+47 = 47 if none has been assigned yet. The separate outside
-					// faction added below is only appended to the list and is not assigned to
-					// these points here.
-					MapPoList[i].CurSeiryoku = is_seiryoku;
+					// A point takes its own area's faction. An outside point (area -1) takes
+					// whatever faction id was most recently assigned, -1+47 = 47 if none has been
+					// assigned yet. The separate outside faction added below is only appended to
+					// the list and is not assigned to these points here.
+					MapPoList[i].CurSeiryoku = (tar_area != -1) ? is_use_area[tar_area] : is_seiryoku;
 				}
 			}
 
@@ -888,9 +888,9 @@ namespace CL15
 					int msg_alpha = 255;
 					int msg_y = (int)(150 + (i * 26) - this.Timer * 8);
 
-					// Lines fade near the top edge. At y=150 the full 255 is kept, and by about
-					// 160 the alpha is already negative, so the line is not drawn.
-					if (msg_y < 160)
+					// Lines fade near the top edge. At y=150 the full 255 is kept, and by 140
+					// the alpha is down to 5; above that the line is not drawn.
+					if (msg_y < 150)
 					{
 						msg_alpha = 255 - ((150 - msg_y) * 25);
 

@@ -370,7 +370,7 @@ namespace CL15
 					//+ それ以外なら攻撃しに行く
 					//- のときは攻めに行きたくない
 					int denom = Enemy_PointPower;
-					if (denom == 0)
+					if (denom <= 0)
 					{
 						denom = 1;
 					}

@@ -1570,7 +1570,7 @@ namespace CL15
                             int get_stchenge = 0;
                             if (counter_part != -1)
                             {
-                                get_stchenge = this.IsChangeStatus(t_po, counter_part, b_po, b_popart, po_list);
+                                get_stchenge = this.IsChangeStatus(t_po, 0, b_po, b_popart, po_list);
                             }
                             UnitParam.UNIT_STATUS status = UnitParam.UNIT_STATUS.NORMAL;
 
@@ -2818,7 +2818,7 @@ namespace CL15
                             }
                             else if (j == (this.E_Order.Count - 1))
                             {
-                                this.E_Order.Insert(j, order_temp[i]);
+                                this.E_Order.Insert(j + 1, order_temp[i]);
                                 break;
                             }
                         }
@@ -3715,7 +3715,8 @@ namespace CL15
             }
             for (int i = 0; i < GameG_CL15.MapPoList.Count; i++)
             {
-                temp[GameG_CL15.MapPoList[i].CurSeiryoku]++;
+                if (GameG_CL15.MapPoList[i].CurSeiryoku != -1)
+                    temp[GameG_CL15.MapPoList[i].CurSeiryoku]++;
             }
             for (int i = 0; i < temp.Length; i++)
             {

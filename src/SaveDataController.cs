@@ -437,15 +437,15 @@ namespace CL15
             public void UpdateTime(int lap,int turn,int syahon,GAMEMODE gamemode,int gamelevel)
             {
                 IsNew = false;
-                // DateTime.Now is read separately per field, so near a boundary (e.g.
-                // 23:59:59.999) fields can come from different instants.
-                Year = System.DateTime.Now.Year;
-                Month = System.DateTime.Now.Month;
-                Day = System.DateTime.Now.Day;
-                Hour = System.DateTime.Now.Hour;
-                Minute = System.DateTime.Now.Minute;
-                Second = System.DateTime.Now.Second;
-                MiliSecond = System.DateTime.Now.Millisecond;
+                // DateTime.Now is read once, so every field comes from the same instant.
+                System.DateTime now = System.DateTime.Now;
+                Year = now.Year;
+                Month = now.Month;
+                Day = now.Day;
+                Hour = now.Hour;
+                Minute = now.Minute;
+                Second = now.Second;
+                MiliSecond = now.Millisecond;
 
 
                 Lap = lap;

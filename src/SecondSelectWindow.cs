@@ -117,9 +117,8 @@ namespace CL15
 				HPSuujiTex.ChangeUseVertexNum(hp2);
 				HPSuujiTex.Draw(x+70,y+33,(int)alpha);
 			}
-			// The description text is looked up by PlayerSeiryoku, not by the seiryoku argument
-			// whose name and units are drawn above.
-			var str=CL15D.GetString(CL15D.FORMAT.SEIRYOKU,0,DSEIRYOKU.COMMENT,GameG_CL15.PlayerSeiryoku);
+			// The description belongs to the faction whose name and units are drawn above.
+			var str=CL15D.GetString(CL15D.FORMAT.SEIRYOKU,0,DSEIRYOKU.COMMENT,seiryoku);
 			BlackPopText.Draw(str,pos_x+20,pos_y+70,alpha);
 			return ret;
 		}

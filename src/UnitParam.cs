@@ -275,6 +275,7 @@ namespace CL15
             if (BaseUnitNum != CL15C.NOUNIT)
             {
                 Name = CL15D.GetString(CL15D.FORMAT.UNIT, 0, DUNIT.NAME, BaseUnitNum);
+                SetUnitDst(BaseUnitNum);
                 DstRate = sr.ReadFloat(1);
                 CurSeishinDst = sr.ReadInt(1);
                 Lv = sr.ReadInt(1);
@@ -414,6 +415,7 @@ namespace CL15
             BaseUnitNum = unit.BaseUnitNum;
             CurUnitNum = unit.CurUnitNum;
             Name = unit.Name;
+            Dst_Base = unit.Dst_Base;
             Lv = unit.Lv;
             Exp = unit.Exp;
             Koyou_HP_Base = unit.Koyou_HP_Base;

@@ -28,10 +28,17 @@ namespace CL15.Tests
             g.RunUntil(() => InfoWin().IsWindowDraw() == 1, 30);
         }
 
-        /// <summary>Plays map 0 to its end (the turns taken as played) and clicks the result window away.</summary>
-        static GameHarness ToCafe()
+        /// <summary>
+        /// Plays map 0 to its end (the turns taken as played) and clicks the result window away.
+        /// With a set, every other event set counts as already shown, so the café draws that one.
+        /// </summary>
+        static GameHarness ToCafe(int set = -1)
         {
             GameHarness g = NewGameTests.ToStrategyMap(MODE_ALL);
+            for (int r = 0; set != -1 && r < CL16G.Coffee_Ref.IsAreadyCoffeeNum.Count; r++)
+            {
+                CL16G.Coffee_Ref.IsAreadyCoffeeNum[r] = r == set ? 0 : 1;
+            }
             GameG_CL15.CurTurn = GameG_CL15.MaxTurn;
             EndTurn(g);
             g.Click(512, 300);
@@ -194,6 +201,47 @@ namespace CL15.Tests
             Assert.Equal(28 - item.Dst_Seishin, GameG_CL15.Seishin);
             Assert.Equal(100 - up.Dst_Maryoku, GameG_CL15.CurMaryoku);
             Assert.Equal(GameG_CL15.ItemList[item.Target[0]].Name + "を入手しました。", InfoMessage(g));
+        }
+
+        [Fact]
+        public void ARowWithTwoTowerMarksAlsoOffersBothTowersTogether()
+        {
+            ToCafe();
+            // Row 0 (広場) carries two tower marks in every set.
+            EventParam two = CL16G.Coffee_Ref.EveParamList[0][0];
+            bool both = false;
+            for (int n = 0; n < 100 && !both; n++)
+            {
+                two.Dst_Maryoku = 0;
+                two.SetChoiseParam();
+                both = two.Target.Count == 2 && two.Target.TrueForAll(t => t >= CL15C.UNIT_MAKOUSYOU_START);
+            }
+            Assert.True(both);
+        }
+
+        static int DrawnFrame(EventChoise choise, string tex)
+        {
+            return GameHarness.Field<int>(GameHarness.Field<Dd_LIB.Tex2D>(choise, tex), "CurFrame");
+        }
+
+        [Fact]
+        public void AMapOfferPaidInMagicShowsTheMagicLabelAndCost()
+        {
+            // Set 1: the 雑貨屋 row has a tower mark and its location gives items, so its offers
+            // unlock a map for 20 magic.
+            GameHarness g = ToCafe(1);
+            GameG_CL15.CurMaryoku = 100;
+            OpenLocation(g, 810, 490);
+            EventParam map = CL16G.Coffee_Ref.EveParamList[2][0];
+            Assert.Equal(1, map.UpParam[0]);
+            Assert.Equal(20, map.Dst_Maryoku);
+            g.Frame();
+            // Frame 0 is the magic label; the tens digit 2 of 20 is drawn last.
+            EventChoise choise = GameHarness.Field<EventChoise[]>(CL16G.Eve_Cont, "EChoise")[0];
+            Assert.Equal(0, DrawnFrame(choise, "MaryokutiTex"));
+            Assert.Equal(2, DrawnFrame(choise, "SuujiMesTex"));
+            ClickOffer(g, 0);
+            Assert.Equal(80, GameG_CL15.CurMaryoku);
         }
 
         [Fact]

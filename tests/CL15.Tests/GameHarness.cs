@@ -20,7 +20,8 @@ namespace CL15.Tests
         public int MouseX;
         public int MouseY;
 
-        public GameHarness()
+        /// <summary>The program runs from the repository root (it reads data/).</summary>
+        public static void ToRepositoryRoot()
         {
             string dir = Directory.GetCurrentDirectory();
             while (!File.Exists(Path.Combine(dir, "CL15.csproj")))
@@ -28,12 +29,16 @@ namespace CL15.Tests
                 dir = Path.GetDirectoryName(dir);
             }
             Directory.SetCurrentDirectory(dir);
+        }
 
+        public GameHarness(string data = "data/cbd")
+        {
+            ToRepositoryRoot();
             TaskManager.Clear();
             GameG_CL15.CurSyahon = -1;
             CL16G.IsDebug = false;
             CL16G.Init(CL16G.GMODE.WINDOW);
-            CL15D.Init("data/cbd", CL16G.IsDebug);
+            CL15D.Init(data, CL16G.IsDebug);
             Debug.Init();
             G_Data.MainData = new DdMain(new InitTask(), "ほたるびのマホウ", CL16G.WindowWidth, CL16G.WindowHeight,
                 new List<string>(), new List<int>(), Color.White, DdMain.STATUS_PROGRAM.NORMAL);

@@ -11,9 +11,9 @@ namespace CL15.Tests
     public class NewGameTests
     {
         /// <summary>Title start button, then the opening (held left button fast-forwards it).</summary>
-        public static GameHarness ToModeWindow(bool fastforward = true)
+        public static GameHarness ToModeWindow(bool fastforward = true, string data = "data/cbd")
         {
-            GameHarness g = new GameHarness();
+            GameHarness g = new GameHarness(data);
             g.RunUntil(() => CL16G.Title_Ref.CurMode == TitleTask.Mode.MAINTITLE, 10);
             g.Click(480, 400);
             g.RunUntil(() => CL16G.Opening_Ref.FuncNumber == 1, 5);
@@ -29,9 +29,9 @@ namespace CL15.Tests
         }
 
         /// <summary>The given mode and OK on the mode window, then the faction at point 0, then start.</summary>
-        public static GameHarness ToStrategyMap(int mode = 0)
+        public static GameHarness ToStrategyMap(int mode = 0, string data = "data/cbd")
         {
-            GameHarness g = ToModeWindow();
+            GameHarness g = ToModeWindow(true, data);
             g.Click(300, 175 + 33 * mode);
             g.Click(600, 490);
             g.RunUntil(() => GameHarness.SlgMode == SLG_MainTask.MODE.SELECT_SEIRYOKU, 10);

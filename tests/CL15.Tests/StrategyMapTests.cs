@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using CL15;
 using Xunit;
 
@@ -131,6 +132,61 @@ namespace CL15.Tests
             Assert.Equal(30, Po(5).Unit[1].CurHP);
             Assert.Equal(2, Po(5).Unit[1].TurnEnd);
             Assert.Equal(CL15C.NOUNIT, Po(0).Unit[1].BaseUnitNum);
+        }
+
+        [Fact]
+        public void AWideAttackOnAFullPointIsCounteredByTheIronWallFrontAtDoubleRate()
+        {
+            GameHarness g = NewGameTests.ToStrategyMap();
+            //魔術師 (hits both slots) against point 5 with two strong defenders, the front one in TEPPEKI
+            CL16G.MapPoCont.SetUnit(0, 0, 2, 200, false, 0, 0);
+            int s = Po(5).CurSeiryoku;
+            CL16G.MapPoCont.SetUnit(5, 1, 0, 500, false, s, s);
+            Po(5).Unit[0].CurHP = Po(5).Unit[0].MaxHP = 500;
+            Po(5).Unit[0].Status = UnitParam.UNIT_STATUS.TEPPEKI;
+
+            Drag(g, 472, 361, 472, 131);
+            g.RunUntil(() => GameHarness.SlgMode == SLG_MainTask.MODE.SLG_MAIN, 20);
+            Assert.True(Po(5).Unit[0].CurHP < 500);
+            Assert.True(Po(5).Unit[1].CurHP < 500);
+            Assert.True(Po(0).Unit[0].CurHP < 200);
+        }
+
+        /// <summary>
+        /// A copy of the data whose map 0 has unowned points 5 and 7 in area 0 with point 6 (area 1)
+        /// between them, and an unused ninth point with no owner.
+        /// </summary>
+        static string MapWithAreasAndAnUnusedPoint()
+        {
+            GameHarness.ToRepositoryRoot();
+            string dir = Path.Combine(Path.GetTempPath(), "cl15_map_" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string f in Directory.GetFiles("data/cbd")) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+            List<string> rows = new List<string>(File.ReadAllLines(Path.Combine(dir, "0_0.csv")));
+            string[] row6 = rows[6].Split(',');
+            row6[9] = "1";
+            rows[6] = string.Join(",", row6);
+            rows.Add("1,900,900,-1,-1,-1,-1,-1,0,-1,-1,0,0,0,-1,0,-1,0");
+            File.WriteAllLines(Path.Combine(dir, "0_0.csv"), rows);
+            return dir;
+        }
+
+        [Fact]
+        public void EachPointTakesItsOwnAreasFactionAndAnUnusedPointCountsForNone()
+        {
+            string data = MapWithAreasAndAnUnusedPoint();
+            GameHarness g = NewGameTests.ToStrategyMap(0, data);
+            Directory.Delete(data, true);
+            Assert.Equal(Po(5).CurSeiryoku, Po(7).CurSeiryoku);
+            Assert.NotEqual(Po(5).CurSeiryoku, Po(6).CurSeiryoku);
+            Assert.Equal(-1, Po(8).CurSeiryoku);
+
+            //The turn end counts the points of each faction for the clear check and its window
+            Po(0).Unit[0].CurHP = Po(0).Unit[1].CurHP = 200;
+            Button(g, 2);
+            SLG_InfoWindow w = GameHarness.Field<SLG_InfoWindow>(CL16G.SLG_Main_Ref, "InfoWindowCont");
+            g.RunUntil(() => w.IsWindowDraw() == 1, 60);
+            Assert.Equal(SLG_InfoWindow.EndType.NO, w.End_Type);
         }
 
         [Fact]
