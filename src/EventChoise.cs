@@ -394,12 +394,12 @@ namespace CL15
                 kind = DdFunc.GetRandomNum(0, 4);
             }
 
-            int num;
+            int makousyou_listnum;
             switch (kind)
             {
                 case 0:
-                    num = DdFunc.GetRandomNum(0, this.Makousyou.Count);
-                    this.Target.Add(CL15C.UNIT_MAKOUSYOU_START + this.Makousyou[num]);
+                    makousyou_listnum = DdFunc.GetRandomNum(0, this.Makousyou.Count);
+                    this.Target.Add(CL15C.UNIT_MAKOUSYOU_START + this.Makousyou[makousyou_listnum]);
                     this.UpParam.Add(0);
                     this.UpRate.Add(1);
                     // The cost is 8±2 plus 1.5 times the level, minus the discount. For example,
@@ -455,8 +455,8 @@ namespace CL15
                     break;
                 case 3:
                     //マ＆単
-                    num = DdFunc.GetRandomNum(0, this.Makousyou.Count);
-                    this.Target.Add(CL15C.UNIT_MAKOUSYOU_START + this.Makousyou[num]);
+                    makousyou_listnum = DdFunc.GetRandomNum(0, this.Makousyou.Count);
+                    this.Target.Add(CL15C.UNIT_MAKOUSYOU_START + this.Makousyou[makousyou_listnum]);
                     this.UpParam.Add(0);
                     this.UpRate.Add(1);
 
