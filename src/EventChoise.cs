@@ -378,7 +378,7 @@ namespace CL15
             this.UpParam = new List<int>();
             this.UpRate = new List<int>();
             // ItemList[7] gives a discount subtracted from the cost of Makousyou targets.
-            int base_maryoku = (int)GameG_CL15.ItemList[7].ItemSyoriCalc();
+            int base_maryoku = (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Hanagara_No_Hankachi].ItemSyoriCalc();
 
             int kind = -1;
             if(CL15D.GetInt(CL15D.FORMAT.LOCATION,0,DLOCATION.GET_ITEM, this.LocationNum) == 1)
