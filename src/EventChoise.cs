@@ -635,7 +635,7 @@ namespace CL15
                             + "を入手しました。\n今後、マップとして選択できます。";
                         break;
                     case 2:
-                        message += CL15D.GetString(CL15D.FORMAT.ITEM, 0, DMAPINFO.NAME, this.Target[i]) + "を入手しました。";
+                        message += CL15D.GetString(CL15D.FORMAT.ITEM, 0, DITEM.NAME, this.Target[i]) + "を入手しました。";
                         break;
                 }
             }
