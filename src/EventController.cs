@@ -144,7 +144,7 @@ namespace CL15
         public void Draw(int alpha)
         {
             int count = -1;
-            int is_choise_result;
+            int choised_num;
 
             for (int i = 0; i < this.BackTex.Length; i++)
             {
@@ -212,33 +212,33 @@ namespace CL15
             }
 
             //選択肢を処理する
-            is_choise_result = -1;
+            choised_num = -1;
             // If several buttons report a click in one frame, the last index wins.
             for (int i = 0; i < this.EChoise.Length; i++)
             {
                 if (this.EChoise[i].Draw(this.Target_EParam[i], alpha) != 0)
                 {
-                    is_choise_result = i;
+                    choised_num = i;
                 }
             }
-            if (is_choise_result != -1)
+            if (choised_num != -1)
             {
                 // Magic points are tried first. Spirit points are charged only when the offer has
                 // no magic cost or the player cannot cover it. If neither condition holds, nothing
                 // is charged, but the result message is still shown.
-                if (this.Target_EParam[is_choise_result].Dst_Maryoku > 0 &&
-                    this.Target_EParam[is_choise_result].Dst_Maryoku <= GameG_CL15.CurMaryoku)
+                if (this.Target_EParam[choised_num].Dst_Maryoku > 0 &&
+                    this.Target_EParam[choised_num].Dst_Maryoku <= GameG_CL15.CurMaryoku)
                 {
-                    GameG_CL15.CurMaryoku -= this.Target_EParam[is_choise_result].Dst_Maryoku;
+                    GameG_CL15.CurMaryoku -= this.Target_EParam[choised_num].Dst_Maryoku;
                     CL16G.Sound.Play_CofeeSound(CL15SoundControler.COFFEE_SOUND.SELECT_CHOISE);
                 }
-                else if (this.Target_EParam[is_choise_result].Dst_Seishin > 0 &&
-                    this.Target_EParam[is_choise_result].Dst_Seishin <= GameG_CL15.Seishin)
+                else if (this.Target_EParam[choised_num].Dst_Seishin > 0 &&
+                    this.Target_EParam[choised_num].Dst_Seishin <= GameG_CL15.Seishin)
                 {
-                    GameG_CL15.Seishin -= this.Target_EParam[is_choise_result].Dst_Seishin;
+                    GameG_CL15.Seishin -= this.Target_EParam[choised_num].Dst_Seishin;
                 }
                 CL16G.MI.SetInfoWakuMessage(
-                    this.Target_EParam[is_choise_result].GetResultMessage(), false);
+                    this.Target_EParam[choised_num].GetResultMessage(), false);
             }
         }
 
