@@ -163,39 +163,39 @@ namespace CL15
                 if (this.MaNum[i] != -1)
                 {
                     count++;
-                    int add = 0;
+                    int add_col = 0;
                     // Speaker 1's data fields sit 3 columns after speaker 0's, both for MA_NUM and
                     // for MESSAGE.
                     if (i == 1)
                     {
-                        add += 3;
+                        add_col += 3;
                     }
-                    int add2 = 0;
+                    int add_block_y = 0;
                     // With two speakers the block moves up 30 pixels. With one it moves down 22,
                     // which roughly centres it.
                     if (this.MaNum[1] != -1)
                     {
-                        add2 = -30;
+                        add_block_y = -30;
                     }
                     else
                     {
-                        add2 = 22;
+                        add_block_y = 22;
                     }
 
-                    int tex_num = CL15D.GetInt(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.SAY_MA1_GRA + add, this.EveSNum);
+                    int tex_num = CL15D.GetInt(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.SAY_MA1_GRA + add_col, this.EveSNum);
                     // tex_num picks the expression frame. It must be below the frame count for
                     // that character's CharaTex entry.
                     this.CharaTex[this.MaNum[i]].ChangeUseVertexNum(tex_num);
-                    this.CharaTex[this.MaNum[i]].Draw(200, 98 + 95 * count + add2, alpha);
+                    this.CharaTex[this.MaNum[i]].Draw(200, 98 + 95 * count + add_block_y, alpha);
                     this.CharaNameTex.ChangeUseVertexNum(this.MaNum[i]);
-                    this.CharaNameTex.Draw(200, 215 + 95 * count + add2, alpha);
-                    this.FukidashiTex.Draw(280, 145 + 95 * count + add2, alpha);
-                    string mes = CL15D.GetString(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.SAY_MA1_COMMENT + add, this.EveSNum);
-                    string[] mes_cnt = mes.Split('\n');
+                    this.CharaNameTex.Draw(200, 215 + 95 * count + add_block_y, alpha);
+                    this.FukidashiTex.Draw(280, 145 + 95 * count + add_block_y, alpha);
+                    string mes = CL15D.GetString(CL15D.FORMAT.EVENT, this.CurCoffeeNum, DEVENT.SAY_MA1_COMMENT + add_col, this.EveSNum);
+                    string[] mes_lines = mes.Split('\n');
                     int add_y = 0;
                     // Vertically centres the balloon text by its line count. Four or more lines
                     // get no offset.
-                    switch (mes_cnt.Length)
+                    switch (mes_lines.Length)
                     {
                         case 1:
                             add_y = 27;
@@ -207,7 +207,7 @@ namespace CL15
                             add_y = 7;
                             break;
                     }
-                    this.TOrigDraw.Draw(mes, 335 + 5, 150 + 95 * count + add2 + add_y, alpha);
+                    this.TOrigDraw.Draw(mes, 335 + 5, 150 + 95 * count + add_block_y + add_y, alpha);
                 }
             }
 
