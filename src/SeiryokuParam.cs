@@ -122,10 +122,10 @@ namespace CL15
                         // Columns 27 to 36 hold domestic order types, and -1 means none. Unlike
                         // the unit list, unused entries are skipped, so NaiseiList can be shorter
                         // than 10.
-                        int nstr = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(27 + i), datas_num);
-                        if (nstr != -1)
+                        int naisei_type = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(27 + i), datas_num);
+                        if (naisei_type != -1)
                         {	//いる場合
-                            NaiseiList.Add(new NaiseiParam((NaiseiParam.NAISEI_TYPE)nstr));
+                            NaiseiList.Add(new NaiseiParam((NaiseiParam.NAISEI_TYPE)naisei_type));
                         }
                     }
 
@@ -243,7 +243,7 @@ namespace CL15
                     }
 
                     // 評価値 ＝ 雇用期間値（雇用期間はユニットは部分雇用期間込みで見る）／　野戦用ユニットの移動値（21/16が上限値）
-                    float value = this.UnitList[i].GetKoyouHP(snum, -1, null);
+                    float koyou_hp = this.UnitList[i].GetKoyouHP(snum, -1, null);
 
 
                     for (int j = 0; j < 2; j++)
@@ -256,12 +256,12 @@ namespace CL15
                         {
                             case 0:    // 敵国がいない
                                 // The score falls with CurDst and with the square of dst_p. For
-                                // example, value 100, same_value 1.01, CurDst 16 and dst_p 1.0
+                                // example, koyou_hp 100, same_value 1.01, CurDst 16 and dst_p 1.0
                                 // give about 6.31.
-                                val_t = value * same_value / this.UnitList[i].CurDst / dst_p/ dst_p;
+                                val_t = koyou_hp * same_value / this.UnitList[i].CurDst / dst_p/ dst_p;
                                 break;
                             case 1:     //俺かおれの兵種
-                                val_t = value * same_value / this.UnitList[i].CurDst * 1.1f / dst_p/dst_p;   //もともと同じ勢力だった奴と戦う場合は少し評価を高める
+                                val_t = koyou_hp * same_value / this.UnitList[i].CurDst * 1.1f / dst_p/dst_p;   //もともと同じ勢力だった奴と戦う場合は少し評価を高める
                                 break;
                         }
 
