@@ -93,7 +93,7 @@ namespace CL15
                 case SeiryokuType.MAIN:
                     for (int i = 0; i < 10; i++)
                     {
-                        String ustr = CL15D.GetString(CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(2 + i), datas_num);
+                        String ustr = CL15D.GetString(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.UNIT0_TYPE + i, datas_num);
                         if (ustr == "-1")
                         {	//いない場合
                             this.UnitList.Add(new UnitParam(CL15C.NOUNIT));
@@ -104,7 +104,7 @@ namespace CL15
                             // UnitList[i] matches the unit just added, because exactly one entry
                             // is added for each i, including empty slots. This keeps the list at a
                             // fixed length of 10.
-                            this.UnitList[i].Koyou_HP_Base = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(12 + i), datas_num);
+                            this.UnitList[i].Koyou_HP_Base = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.UNIT0_HP + i, datas_num);
                             // Base unit numbers below 3 count as variable units and all others as
                             // static. Every independent faction unit is counted as variable.
                             if(this.UnitList[this.UnitList.Count-1].BaseUnitNum<3)
@@ -122,7 +122,7 @@ namespace CL15
                         // Columns 27 to 36 hold domestic order types, and -1 means none. Unlike
                         // the unit list, unused entries are skipped, so NaiseiList can be shorter
                         // than 10.
-                        int naisei_type = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(27 + i), datas_num);
+                        int naisei_type = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAISEI1 + i, datas_num);
                         if (naisei_type != -1)
                         {	//いる場合
                             NaiseiList.Add(new NaiseiParam((NaiseiParam.NAISEI_TYPE)naisei_type));
@@ -135,7 +135,7 @@ namespace CL15
                     {
                         // Every independent faction reads the same data row 0 of table 1, so they
                         // all share one roster.
-                        String ustr = CL15D.GetString(CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(2 + i), 0);
+                        String ustr = CL15D.GetString(CL15D.FORMAT.SEIRYOKU, 1, DSEIRYOKU.UNIT0_TYPE + i, 0);
                         if (ustr == "-1")
                         {	//いない場合
                             this.UnitList.Add(new UnitParam(CL15C.NOUNIT));
@@ -143,7 +143,7 @@ namespace CL15
                         else
                         {	//いる場合
                             this.UnitList.Add(new UnitParam(ustr));
-                            this.UnitList[i].Koyou_HP_Base = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(12 + i), 0);
+                            this.UnitList[i].Koyou_HP_Base = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 1, DSEIRYOKU.UNIT0_HP + i, 0);
                             this.NumVariableUnit++;
                         }
                     }
