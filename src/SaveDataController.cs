@@ -183,8 +183,8 @@ namespace CL15
             CL16G.TreasureCont.Load(sr);
             // The saved item count drives this loop, so a file holding more items than ItemList
             // currently has will index past its end.
-            int s = sr.ReadInt(1);
-            for (int i = 0; i < s; i++)
+            int saved_cnt = sr.ReadInt(1);
+            for (int i = 0; i < saved_cnt; i++)
             {
                 GameG_CL15.ItemList[i].Load(sr);
             }
@@ -213,8 +213,8 @@ namespace CL15
             GameG_CL15.MaxMaryoku = sr.ReadInt(1);
             GameG_CL15.CurTurn = sr.ReadInt(1);
             GameG_CL15.Makousyou_AreadySet = sr.ReadInt(1);
-            s = sr.ReadInt(1);
-            for (int i = 0; i < s; i++)
+            saved_cnt = sr.ReadInt(1);
+            for (int i = 0; i < saved_cnt; i++)
             {
                 GameG_CL15.Makousyou_SetStatus[i] = sr.ReadInt(1);
             }
@@ -233,8 +233,8 @@ namespace CL15
 
 
             //勢力の読み込み
-            s = sr.ReadInt(1);
-            for (int i = 0; i < s; i++)
+            saved_cnt = sr.ReadInt(1);
+            for (int i = 0; i < saved_cnt; i++)
             {
                 GameG_CL15.SeiryokuList[i].Load(sr);
             }
