@@ -101,11 +101,11 @@ namespace CL15
             this.DstMojiTex.Draw((int)alpha);
 
 
-            int tex_cnt = e_param.Target.Count;
+            int target_cnt = e_param.Target.Count;
 
             // The layout depends on the target count. Counts other than 1 or 2 draw only the cost
             // label and button.
-            switch (tex_cnt)
+            switch (target_cnt)
             {
                 case 1:
                     //特殊なマーク表示
