@@ -156,10 +156,10 @@ namespace CL15
 
         public void SetUnitDst(int unit_snum)
         {
-            string cbm = CL15D.GetString(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, unit_snum);
+            string unit_type = CL15D.GetString(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, unit_snum);
 
             // Type "2" has no base value and instead starts with a bonus of 1 in CurSeishinDst.
-            switch (cbm)
+            switch (unit_type)
             {
                 case "0":
                     Dst_Base = 30;
