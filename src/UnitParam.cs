@@ -147,7 +147,7 @@ namespace CL15
             Status = UNIT_STATUS.NORMAL;
             ListNum_Kuroikiri = -1;
 
-            if (BaseUnitNum == -1)
+            if (BaseUnitNum == CL15C.NOUNIT)
             {
                 MsgBox.Show("未設定のユニット名です：" + name);
             }
@@ -370,7 +370,7 @@ namespace CL15
 
             // Ranged units get a 20% shooting chance only when attacking and when no other status
             // is set.
-            if (CL15D.GetString(CL15D.FORMAT.UNIT, 0, 2, this.BaseUnitNum) == "間接" && Status == UNIT_STATUS.NORMAL && isattack ==true )
+            if (CL15D.GetString(CL15D.FORMAT.UNIT, 0, DUNIT.BATTLE_TYPE, this.BaseUnitNum) == "間接" && Status == UNIT_STATUS.NORMAL && isattack ==true )
             {
                 if(DdFunc.GetRandomTrue(20))
                 {
@@ -385,8 +385,8 @@ namespace CL15
         /// </summary>
         public void SetNoUnit()
         {
-            this.BaseUnitNum = -1;
-            this.CurUnitNum = -1;
+            this.BaseUnitNum = CL15C.NOUNIT;
+            this.CurUnitNum = CL15C.NOUNIT;
             this.DstRate = 1;
             this.CurSeishinDst = 0;
 
