@@ -84,14 +84,14 @@ namespace CL15
 			NextPointNum = new List<int>();
 			for (int i = 0; i < 4; i++)
 			{
-				int val = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)((int)DMAP.LINK_0 + i), num_sdata);
+				int nextpo_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)((int)DMAP.LINK_0 + i), num_sdata);
 				// A neighbour flagged NOUSE is stored as -1, so later loops that check for >= 0
 				// skip it.
-				if ((val != -1) && (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.NOUSE, val) == 1))
+				if ((nextpo_num != -1) && (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.NOUSE, nextpo_num) == 1))
 				{
-					val = -1;
+					nextpo_num = -1;
 				}
-				NextPointNum.Add(val);
+				NextPointNum.Add(nextpo_num);
 			}
 
 			//AI
