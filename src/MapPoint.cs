@@ -357,7 +357,7 @@ namespace CL15
 					float r = 1.0f;
 					// A bonus is applied when this faction is more than 10% stronger overall than
 					// the neighbour's faction.
-					if (slist[CurSeiryoku].Enemy_Power > slist[(int)(polist[nextpo_num].CurSeiryoku)].Enemy_Power * 1.1f)
+					if (slist[CurSeiryoku].Enemy_Power > slist[polist[nextpo_num].CurSeiryoku].Enemy_Power * 1.1f)
 					{
 						r = 1.2f;
 					}
