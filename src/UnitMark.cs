@@ -214,10 +214,10 @@ namespace CL15
                 UnitTex.ChangeUseVertexNum(unit);
                 UnitTex.Draw(x, y, (int)alpha);
             }
-            float ff = ft_alpha * (alpha / 255.0f);
+            float ft_draw_alpha = ft_alpha * (alpha / 255.0f);
             if (ft != FRONT_TEX.NO)
             {
-                DrawFront(x, y, ft, ff);
+                DrawFront(x, y, ft, ft_draw_alpha);
             }
             if (hp >= 0)
             {
@@ -250,16 +250,16 @@ namespace CL15
         /// </summary>
         public void Draw(int unit, WAKU_TYPE type, int x, int y, float alpha)
         {
-            int num = (int)type;
+            int wakukind = (int)type;
             int minus = 0;
-            if (num >= 1)
+            if (wakukind >= 1)
             {
                 minus = 1;
             }
 
             if (type != WAKU_TYPE.NO)
             {
-                WakuTex.ChangeUseVertexNum(num);
+                WakuTex.ChangeUseVertexNum(wakukind);
                 WakuTex.Draw(x - minus, y - minus, (int)alpha);
             }
             UnitTex.ChangeUseVertexNum(unit);
@@ -275,16 +275,16 @@ namespace CL15
 
         public void DrawNaisei(NaiseiParam.NAISEI_TYPE naisei, WAKU_TYPE waku, int x, int y, float alpha)
         {
-            int num = (int)waku;
+            int wakukind = (int)waku;
             int minus = 0;
-            if (num >= 1)
+            if (wakukind >= 1)
             {
                 minus = 1;
             }
 
             if (waku != WAKU_TYPE.NO)
             {
-                WakuTex.ChangeUseVertexNum(num);
+                WakuTex.ChangeUseVertexNum(wakukind);
                 WakuTex.Draw(x - minus, y - minus, (int)alpha);
             }
             NaiseiTex.ChangeUseVertexNum((int)naisei);
@@ -300,16 +300,16 @@ namespace CL15
 
         public void DrawItemMark(int target, WAKU_TYPE type, int x, int y, float alpha)
         {
-            int num = (int)type;
+            int wakukind = (int)type;
             int minus = 0;
-            if (num >= 1)
+            if (wakukind >= 1)
             {
                 minus = 1;
             }
 
             if (type != WAKU_TYPE.NO)
             {
-                WakuTex.ChangeUseVertexNum(num);
+                WakuTex.ChangeUseVertexNum(wakukind);
                 WakuTex.Draw(x - minus, y - minus, (int)alpha);
             }
             ItemMarkTex.ChangeUseVertexNum(target);
