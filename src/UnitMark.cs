@@ -543,32 +543,32 @@ namespace CL15
                 // the map table column POSI_X for this syahon.
                 int x = (CL15D.GetInt(CL15D.FORMAT.MAP, SyahonNum, DMAP.POSI_X, PointNum) - 2) + 41 * PointPartNum + move_x + keta_addx;
                 int y = CL15D.GetInt(CL15D.FORMAT.MAP, SyahonNum, DMAP.POSI_Y, PointNum) + move_y - plusy;
-                Tex2D used_using_suuji_tex;
+                Tex2D suuji_tex;
                 if (IsHeal)
                 {
-                    used_using_suuji_tex = heal_suuji_tex;
+                    suuji_tex = heal_suuji_tex;
                 }
                 else
                 {
-                    used_using_suuji_tex = damage_suuji_tex;
+                    suuji_tex = damage_suuji_tex;
                 }
 
                 int keta3 = DamageNum / 100;
                 int keta2 = (DamageNum - keta3 * 100) / 10;
                 int keta1 = (DamageNum % 10);
 
-                used_using_suuji_tex.ChangeUseVertexNum(keta1);
-                used_using_suuji_tex.Draw(x + 28, y + 40, alpha);
+                suuji_tex.ChangeUseVertexNum(keta1);
+                suuji_tex.Draw(x + 28, y + 40, alpha);
                 if (DamageNum >= 10)
                 {
-                    used_using_suuji_tex.ChangeUseVertexNum(keta2);
+                    suuji_tex.ChangeUseVertexNum(keta2);
                     // Damage digits are 9 pixels apart, one more than the 8 used for HP digits.
-                    used_using_suuji_tex.Draw(x + 19, y + 40, alpha);
+                    suuji_tex.Draw(x + 19, y + 40, alpha);
                 }
                 if (DamageNum >= 100)
                 {
-                    used_using_suuji_tex.ChangeUseVertexNum(keta3);
-                    used_using_suuji_tex.Draw(x + 10, y + 40, alpha);
+                    suuji_tex.ChangeUseVertexNum(keta3);
+                    suuji_tex.Draw(x + 10, y + 40, alpha);
                 }
             }
             public bool IsEnd()
