@@ -219,19 +219,19 @@ namespace CL15 {
 		//指定ユニットが設定されている場所を返す。
 		//いない場合 X -2 Y -2 で返す。
 		public Point GetCanSetMakousyouPoint( int unit_snum ) {
-			Point get = new Point();
-			get.X = -2;
-			get.Y = -2;
+			Point set_po = new Point();
+			set_po.X = -2;
+			set_po.Y = -2;
 			for( int i = 0 ; i < GameG_CL15.MapPoList.Count ; i++ ) {
 				for( int j = 0 ; j < 2 ; j++ ) {
 					if( GameG_CL15.MapPoList[i].Unit[j].BaseUnitNum == unit_snum ) {
-						get.X = i;
-						get.Y = j;
-						return get;
+						set_po.X = i;
+						set_po.Y = j;
+						return set_po;
 					}
 				}
 			}
-			return get;
+			return set_po;
 		}
 
 		//ユニットを設置する。決定してすぐに配置するんやで・・・！
@@ -305,16 +305,16 @@ namespace CL15 {
 				// Propaganda raises goodwill in both directions between the acting faction and the
 				// target territory's owner.
 				case (int)NaiseiParam.NAISEI_TYPE.BOUEI:
-					int my = GameG_CL15.MapPoList[po_num].CurSeiryoku;
+					int target_seiryoku = GameG_CL15.MapPoList[po_num].CurSeiryoku;
 
-					GameG_CL15.SeiryokuList[seiryoku].YuukouList[my] += 4;
-					if( GameG_CL15.SeiryokuList[seiryoku].YuukouList[my] > 100 ) {
-						GameG_CL15.SeiryokuList[seiryoku].YuukouList[my] = 100;
+					GameG_CL15.SeiryokuList[seiryoku].YuukouList[target_seiryoku] += 4;
+					if( GameG_CL15.SeiryokuList[seiryoku].YuukouList[target_seiryoku] > 100 ) {
+						GameG_CL15.SeiryokuList[seiryoku].YuukouList[target_seiryoku] = 100;
 					}
 
-					GameG_CL15.SeiryokuList[my].YuukouList[seiryoku] += 4;
-					if( GameG_CL15.SeiryokuList[my].YuukouList[seiryoku] > 100 ) {
-						GameG_CL15.SeiryokuList[my].YuukouList[seiryoku] = 100;
+					GameG_CL15.SeiryokuList[target_seiryoku].YuukouList[seiryoku] += 4;
+					if( GameG_CL15.SeiryokuList[target_seiryoku].YuukouList[seiryoku] > 100 ) {
+						GameG_CL15.SeiryokuList[target_seiryoku].YuukouList[seiryoku] = 100;
 					}
 					break;
 				case (int)NaiseiParam.NAISEI_TYPE.SYUBIHEI:
