@@ -6,8 +6,8 @@ using Dd_LIB;
 
 namespace CL15 {
 	public class MapPointContoroller {
-		private bool UnitBlink1 = true;
-		private float UnitBlink2 = 0f;
+		private bool IsUnitBlinkUp = true;
+		private float UnitBlinkAlpha = 0f;
 
 		private Tex2D MapPointTex = null;
 		private Tex2D MapPointTex_NoPart = null;
@@ -376,17 +376,17 @@ namespace CL15 {
 			}
 			// Blink ramps between 0 and 255 at 500 per second, so one full up-and-down cycle takes
 			// about 1.02 seconds.
-			if( UnitBlink1 ) {
-				UnitBlink2 += GV.P_Timer.GetDeltaTime() * 500f;
-				if( UnitBlink2 >= 255f ) {
-					UnitBlink1 = false;
-					UnitBlink2 = 255f;
+			if( IsUnitBlinkUp ) {
+				UnitBlinkAlpha += GV.P_Timer.GetDeltaTime() * 500f;
+				if( UnitBlinkAlpha >= 255f ) {
+					IsUnitBlinkUp = false;
+					UnitBlinkAlpha = 255f;
 				}
 			} else {
-				UnitBlink2 -= GV.P_Timer.GetDeltaTime() * 500f;
-				if( UnitBlink2 <= 0f ) {
-					UnitBlink1 = true;
-					UnitBlink2 = 0f;
+				UnitBlinkAlpha -= GV.P_Timer.GetDeltaTime() * 500f;
+				if( UnitBlinkAlpha <= 0f ) {
+					IsUnitBlinkUp = true;
+					UnitBlinkAlpha = 0f;
 				}
 			}
 
@@ -561,7 +561,7 @@ namespace CL15 {
 								}
 							}
 							if( is_end ) {
-								CL16G.UMark.Draw( list[i].Unit[j].BaseUnitNum, list[i].Posi_X + mapmove_x + 3 + j * 41, list[i].Posi_Y + mapmove_y + 3, list[i].Unit[j].CurHP, alpha, true, GameG_CL15.MapPoList, i, j, UnitMark.FRONT_TEX.BLACK, UnitBlink2 );
+								CL16G.UMark.Draw( list[i].Unit[j].BaseUnitNum, list[i].Posi_X + mapmove_x + 3 + j * 41, list[i].Posi_Y + mapmove_y + 3, list[i].Unit[j].CurHP, alpha, true, GameG_CL15.MapPoList, i, j, UnitMark.FRONT_TEX.BLACK, UnitBlinkAlpha );
 
 							} else {
 								CL16G.UMark.Draw( list[i].Unit[j].BaseUnitNum, list[i].Posi_X + mapmove_x + 3 + j * 41, list[i].Posi_Y + mapmove_y + 3, list[i].Unit[j].CurHP, alpha, true, GameG_CL15.MapPoList, i, j, ftex );
