@@ -75,7 +75,7 @@ namespace CL15 {
 			for( int j = 0 ; j < list.Count ; ++j ) {
 				if( list[j].IsUse ) {
 					if( list[j].CurSeiryoku != -1 ) {
-						if( (int)GameG_CL15.SeiryokuList[list[j].CurSeiryoku].SType == 0 ) {
+						if( (int)GameG_CL15.SeiryokuList[list[j].CurSeiryoku].SType == (int)SeiryokuParam.SeiryokuType.MAIN ) {
 							SeiryokuNameTex.ChangeUseVertexNum( list[j].CurSeiryoku );
 							SeiryokuNameTex.Draw( list[j].Posi_X + mapmove_x + 5, list[j].Posi_Y + mapmove_y + 59, (int)alpha );
 						} else {
@@ -124,7 +124,7 @@ namespace CL15 {
 								// only if its type is 0, and only when the cursor is above the
 								// bottom 31 pixels of the window, so clicks on the menu bar fall
 								// through.
-								if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == 0 && GV.P_Input.GetButtonData( BUTTONDATA.LEFT ) == BUTTONSTATUS.NOW_PRESS && cur_my < CL16G.WindowHeight - 31 ) {
+								if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == (int)SeiryokuParam.SeiryokuType.MAIN && GV.P_Input.GetButtonData( BUTTONDATA.LEFT ) == BUTTONSTATUS.NOW_PRESS && cur_my < CL16G.WindowHeight - 31 ) {
 									select_num = tyousasi_num;//メニューの領域じゃなければ次へ
 								}
 							}
@@ -137,7 +137,7 @@ namespace CL15 {
 			// faction here.
 			for( int i = 0 ; i < list.Count ; i++ ) {
 				if( list[i].IsUse ) {
-					if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType != 0 ) {
+					if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType != (int)SeiryokuParam.SeiryokuType.MAIN ) {
 						use_tex_point = 4;//華勢力
 					} else if( GameG_CL15.CanSelectSeiryoku[list[i].CurSeiryoku] != 0 ) {
 						use_tex_point = 4;//選べない
@@ -155,7 +155,7 @@ namespace CL15 {
 			for( int i = 0 ; i < list.Count ; i++ ) {
 				if( list[i].IsUse ) {
 					if( list[i].CurSeiryoku != -1 ) {
-						if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == 0 ) {
+						if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == (int)SeiryokuParam.SeiryokuType.MAIN ) {
 							SeiryokuNameTex.ChangeUseVertexNum( list[i].CurSeiryoku );
 							SeiryokuNameTex.Draw( list[i].Posi_X + mapmove_x + 5, list[i].Posi_Y + mapmove_y + 59, (int)alpha );
 						} else {
@@ -449,7 +449,7 @@ namespace CL15 {
 			for( int i = 0 ; i < list.Count ; i++ ) {
 				if( list[i].IsUse ) {
 					if( list[i].CurSeiryoku != -1 ) {
-						if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == 0 ) {
+						if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == (int)SeiryokuParam.SeiryokuType.MAIN ) {
 							SeiryokuNameTex.ChangeUseVertexNum( list[i].CurSeiryoku );
 							SeiryokuNameTex.Draw( list[i].Posi_X + mapmove_x + 5, list[i].Posi_Y + mapmove_y + 59, (int)alpha );
 						} else {
@@ -644,7 +644,7 @@ namespace CL15 {
 			for( int i = 0 ; i < list.Count ; i++ ) {
 				if( list[i].IsUse ) {
 					if( list[i].CurSeiryoku != -1 ) {
-						if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == 0 ) {
+						if( (int)GameG_CL15.SeiryokuList[list[i].CurSeiryoku].SType == (int)SeiryokuParam.SeiryokuType.MAIN ) {
 							SeiryokuNameTex.ChangeUseVertexNum( list[i].CurSeiryoku );
 							SeiryokuNameTex.Draw( list[i].Posi_X + mapmove_x + 5, list[i].Posi_Y + mapmove_y + 59, (int)alpha );
 						} else {
