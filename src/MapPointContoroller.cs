@@ -32,9 +32,9 @@ namespace CL15 {
 			}
 			// SeiryokuNameTex has 49 labels, one per faction number plus the shared label at
 			// NUM_SEIRYOKU, which therefore must be below 49.
-			int l = 49;
-			SeiryokuNameTex = new Tex2D( 15, l, 0, 0, 128, 16 );
-			for( int i = 0 ; i < l ; ++i ) {
+			int name_num = 49;
+			SeiryokuNameTex = new Tex2D( 15, name_num, 0, 0, 128, 16 );
+			for( int i = 0 ; i < name_num ; ++i ) {
 				SeiryokuNameTex.SetTexUV( i, 0, 16 * i, 128, 16 );
 			}
 			MapPointPartTex = new Tex2D( 8, 2, 0, 0, 64, 64 );
