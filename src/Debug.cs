@@ -13,7 +13,7 @@ namespace CL15
         static DdOrgTextDraw DebugText;
         public static void Init()
         {
-            Debug.DebugText = new DdOrgTextDraw(CL16G.FontData, 0, 0, Color.Red, 100);
+            DebugText = new DdOrgTextDraw(CL16G.FontData, 0, 0, Color.Red, 100);
         }
             
         /// <summary>
@@ -25,7 +25,7 @@ namespace CL15
             {
                 return;
             }
-            Debug.DebugText.SetMessage(mes);
+            DebugText.SetMessage(mes);
         }
 
         public static void DrawDebugMessage()
@@ -35,9 +35,9 @@ namespace CL15
                 return;
             }
             // An empty message draws nothing.
-            if (Debug.DebugText.Message != "")
+            if (DebugText.Message != "")
             {
-                Debug.DebugText.Draw();
+                DebugText.Draw();
             }
         }
 
@@ -47,14 +47,14 @@ namespace CL15
         /// </summary>
         public static void DrawDebugMessage(int x, int y)
         {
-            Debug.DebugText.X = x;
-            Debug.DebugText.Y = y;
-            Debug.DrawDebugMessage();
+            DebugText.X = x;
+            DebugText.Y = y;
+            DrawDebugMessage();
         }
 
         public static void End()
         {
-            DdFunc.End(Debug.DebugText);
+            DdFunc.End(DebugText);
         }
     }
 }
