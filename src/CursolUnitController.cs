@@ -188,7 +188,7 @@ namespace CL15
 			UnitNum_S_ForSet = -1;
 
 			PoNum = -1;
-			PoDir = CursolUnitController.POINT_DIRECTION.LEFT;
+			PoDir = POINT_DIRECTION.LEFT;
 		}
 
 		public void SetData(UNIT_TYPE utype, List<UnitParam> ulist, int list_num)
