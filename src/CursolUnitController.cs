@@ -37,7 +37,7 @@ namespace CL15
 
 		//この２つで大体は事足りる
 		private UNIT_TYPE UnitTypeForSet;
-		private int UnitNum_S_ForSet = -1;
+		private int UnitNum_S_ForSet = CL15C.NOUNIT;
 		/// <summary>
 		/// Values from 10 up are bases for simultaneous placement; see the MAKOUSYOU mapping in
 		/// GetCurSelectedUnitListNum.
@@ -185,7 +185,7 @@ namespace CL15
 			SyoriType = TYPE.NO;
 			UnitTypeForSet = UNIT_TYPE.NORMAL;
 			UListNum_ForSet = -1;
-			UnitNum_S_ForSet = -1;
+			UnitNum_S_ForSet = CL15C.NOUNIT;
 
 			PoNum = -1;
 			PoDir = POINT_DIRECTION.LEFT;
