@@ -108,13 +108,13 @@ namespace CL15
 				// Hiring strength is drawn as at most two digits. The tens digit is hidden when it
 				// is 0; for example, 7 shows as "7" and 34 shows as "3" then "4". Values of 100 or
 				// more would index past the 10 digit frames.
-				int hp=up[i].Koyou_HP_Base/10;
-				int hp2=up[i].Koyou_HP_Base%10;
-				if(hp>0){
-					HPSuujiTex.ChangeUseVertexNum(hp);
+				int hp_tens=up[i].Koyou_HP_Base/10;
+				int hp_ones=up[i].Koyou_HP_Base%10;
+				if(hp_tens>0){
+					HPSuujiTex.ChangeUseVertexNum(hp_tens);
 					HPSuujiTex.Draw(x+63,y+33,(int)alpha);
 				}
-				HPSuujiTex.ChangeUseVertexNum(hp2);
+				HPSuujiTex.ChangeUseVertexNum(hp_ones);
 				HPSuujiTex.Draw(x+70,y+33,(int)alpha);
 			}
 			// The description belongs to the faction whose name and units are drawn above.
