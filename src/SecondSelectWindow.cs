@@ -118,8 +118,7 @@ namespace CL15
 				HPSuujiTex.Draw(x+70,y+33,(int)alpha);
 			}
 			// The description belongs to the faction whose name and units are drawn above.
-			var str=CL15D.GetString(CL15D.FORMAT.SEIRYOKU,0,DSEIRYOKU.COMMENT,seiryoku);
-			BlackPopText.Draw(str,pos_x+20,pos_y+70,alpha);
+			BlackPopText.Draw(CL15D.GetString(CL15D.FORMAT.SEIRYOKU,0,DSEIRYOKU.COMMENT,seiryoku),pos_x+20,pos_y+70,alpha);
 			return ret;
 		}
 		/// <summary>
