@@ -231,8 +231,7 @@ namespace CL15
 
                 DrawSmallSuuji(GameG_CL15.UnitList[i].Lv,        130 + x * 133,  103 + y * 70);
                 DrawSmallSuuji(GameG_CL15.UnitList[i].Exp,       130 + x * 133,  104 + y * 70 + 13);
-                int hp = GameG_CL15.UnitList[i].HP_Up;
-                DrawSmallSuuji(hp, 130 + x * 133, 104 + y * 70 + 13 * 2);
+                DrawSmallSuuji(GameG_CL15.UnitList[i].HP_Up, 130 + x * 133, 104 + y * 70 + 13 * 2);
             }
 
             //ユニット情報設定
