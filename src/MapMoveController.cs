@@ -35,8 +35,7 @@ namespace CL15
 		/// </summary>
 		public void SetMove(int base_move_x, int base_move_y, int target_po_num, List<MapPoint> polist)
 		{
-			Point p1 = new Point(CL16G.WindowWidth / 2 - base_move_x, CL16G.WindowHeight / 2 - base_move_y);
-			BasePo = p1;
+			BasePo = new Point(CL16G.WindowWidth / 2 - base_move_x, CL16G.WindowHeight / 2 - base_move_y);
 
 			Point p2 = new Point();
 			p2.X = polist[target_po_num].Posi_X + 35;
