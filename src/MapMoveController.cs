@@ -37,37 +37,37 @@ namespace CL15
 		{
 			BasePo = new Point(CL16G.WindowWidth / 2 - base_move_x, CL16G.WindowHeight / 2 - base_move_y);
 
-			Point p2 = new Point();
-			p2.X = polist[target_po_num].Posi_X + 35;
-			p2.Y = polist[target_po_num].Posi_Y - 40;
+			Point target_p = new Point();
+			target_p.X = polist[target_po_num].Posi_X + 35;
+			target_p.Y = polist[target_po_num].Posi_Y - 40;
 
 			//外れ制御
-			int t_move_tx = -p2.X + BasePo.X + GameG_CL15.MapMove.X;
+			int t_move_tx = -target_p.X + BasePo.X + GameG_CL15.MapMove.X;
 			// The pan target is clamped so the final map offset stays between MoveLimit_Min and
 			// MoveLimit_Max.
 			if (t_move_tx > -GameG_CL15.Map.MoveLimit_Min.X)
 			{
 				//下限
-				p2.X = p2.X + (t_move_tx + GameG_CL15.Map.MoveLimit_Min.X);
+				target_p.X = target_p.X + (t_move_tx + GameG_CL15.Map.MoveLimit_Min.X);
 			}
 			else if (t_move_tx < -GameG_CL15.Map.MoveLimit_Max.X)
 			{
-				p2.X = p2.X + (t_move_tx + GameG_CL15.Map.MoveLimit_Max.X);
+				target_p.X = target_p.X + (t_move_tx + GameG_CL15.Map.MoveLimit_Max.X);
 			}
 
-			int t_move_ty = -p2.Y + BasePo.Y + GameG_CL15.MapMove.Y;
+			int t_move_ty = -target_p.Y + BasePo.Y + GameG_CL15.MapMove.Y;
 			if (t_move_ty > -GameG_CL15.Map.MoveLimit_Min.Y)
 			{
 				//下限
-				p2.Y = p2.Y + (t_move_ty + GameG_CL15.Map.MoveLimit_Min.Y);
+				target_p.Y = target_p.Y + (t_move_ty + GameG_CL15.Map.MoveLimit_Min.Y);
 			}
 			else if (t_move_ty < -GameG_CL15.Map.MoveLimit_Max.Y)
 			{
 				//上限
-				p2.Y = p2.Y + (t_move_ty + GameG_CL15.Map.MoveLimit_Max.Y);
+				target_p.Y = target_p.Y + (t_move_ty + GameG_CL15.Map.MoveLimit_Max.Y);
 			}
 
-			TargetPo = p2;
+			TargetPo = target_p;
 
 			PrevMove.X = base_move_x;
 			PrevMove.Y = base_move_y;
