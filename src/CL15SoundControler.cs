@@ -116,8 +116,8 @@ namespace CL15
                     // Any other unit number picks its sound from its battle-type text in the unit
                     // table, and that text must match these literals exactly. A type not listed
                     // here plays nothing.
-                    string res = CL15D.GetString(CL15D.FORMAT.UNIT, 0, DUNIT.BATTLE_TYPE, unit_snum);
-                    switch (res)
+                    string battle_type = CL15D.GetString(CL15D.FORMAT.UNIT, 0, DUNIT.BATTLE_TYPE, unit_snum);
+                    switch (battle_type)
                     {
                         case "直接":
                             Battle_Cut.Play();
