@@ -470,8 +470,8 @@ namespace CL15
             }
 
             string mes;
-            int val;
-            int num;
+            int enemy_max_point;
+            int my_point;
             int turnpoint;
             int wari;
             int column;
@@ -563,19 +563,19 @@ namespace CL15
 
 
                 //拠点数表示
-                val = 0;
+                enemy_max_point = 0;
 
-                // Returns the player's base count. val receives the base count of the largest
-                // faction.
-                num = CL16G.SLG_Main_Ref.Func_CurSeiryokuPointStatus(out val);
+                // Returns the player's base count. enemy_max_point receives the base count of the
+                // largest faction.
+                my_point = CL16G.SLG_Main_Ref.Func_CurSeiryokuPointStatus(out enemy_max_point);
 
 
                 mes = "自拠点数";
                 EndWindowTextDraw.Draw(mes, 352, 360, alpha);
 
-                column = Dd_LIB.DdFunc.CalcDidits(num);
+                column = Dd_LIB.DdFunc.CalcDidits(my_point);
                 // Right-aligned at x 558 with 9 px per digit. For example, 12 bases start at 540.
-                EndWindowTextDraw.Draw(num.ToString(), 558 - 9 * column
+                EndWindowTextDraw.Draw(my_point.ToString(), 558 - 9 * column
                     , 360, alpha);
 
 
@@ -583,10 +583,10 @@ namespace CL15
                 mes = "敵拠点数";
                 EndWindowTextDraw.Draw(mes, 352, 380, alpha);
 
-                column = Dd_LIB.DdFunc.CalcDidits(val);
+                column = Dd_LIB.DdFunc.CalcDidits(enemy_max_point);
                 // Five extra character widths leave room for the "最大勢力で" prefix, so the number
                 // still ends at 558.
-                EndWindowTextDraw.Draw("最大勢力で" + val.ToString(), 558 - 9 * (column + 5)
+                EndWindowTextDraw.Draw("最大勢力で" + enemy_max_point.ToString(), 558 - 9 * (column + 5)
 
                     , 380, alpha);
 
@@ -604,16 +604,16 @@ namespace CL15
 
 
                 //拠点数表示
-                val = 0;
+                enemy_max_point = 0;
 
-                num = CL16G.SLG_Main_Ref.Func_CurSeiryokuPointStatus(out val);
+                my_point = CL16G.SLG_Main_Ref.Func_CurSeiryokuPointStatus(out enemy_max_point);
 
 
                 mes = "自拠点数";
                 EndWindowTextDraw.Draw(mes, 352, 340, alpha);
 
-                column = Dd_LIB.DdFunc.CalcDidits(num);
-                EndWindowTextDraw.Draw(num.ToString(), 558 - 9 * column
+                column = Dd_LIB.DdFunc.CalcDidits(my_point);
+                EndWindowTextDraw.Draw(my_point.ToString(), 558 - 9 * column
                     , 340, alpha);
 
 
@@ -621,8 +621,8 @@ namespace CL15
                 mes = "敵拠点数";
                 EndWindowTextDraw.Draw(mes, 352, 360, alpha);
 
-                column = Dd_LIB.DdFunc.CalcDidits(val);
-                EndWindowTextDraw.Draw("最大勢力で" + val.ToString(), 558 - 9 * (column + 5)
+                column = Dd_LIB.DdFunc.CalcDidits(enemy_max_point);
+                EndWindowTextDraw.Draw("最大勢力で" + enemy_max_point.ToString(), 558 - 9 * (column + 5)
 
                     , 360, alpha);
 
