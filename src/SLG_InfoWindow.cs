@@ -772,7 +772,7 @@ namespace CL15
 
                 int itembonus;
 
-                itembonus = (int)GameG_CL15.ItemList[10].ItemSyoriCalc();
+                itembonus = (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Nenki_No_Haitta_Hue].ItemSyoriCalc();
 
                 if (itembonus != 0)
                 {
