@@ -782,9 +782,7 @@ namespace CL15
                     // 1.6. The item's multiplier is then applied on top of the combined bonus.
                     bairitsu = 1 + itembonus * 0.3f;
 
-                    string s = bairitsu.ToString();
-
-                    TextDraw_Blue.Draw("魔力値×" + s, x + 300, y + 40, alpha);
+                    TextDraw_Blue.Draw("魔力値×" + bairitsu.ToString(), x + 300, y + 40, alpha);
                 }
 
                 if (block_num >= 1)
@@ -793,7 +791,7 @@ namespace CL15
                     string s = "";
                     if (block_num == 1)
                     {
-                        alpha_tmp = (int)((float)alpha * alpharate_mes_last);
+                        alpha_tmp = (int)(alpha * alpharate_mes_last);
                     }
 
                     TextDraw_Black.Draw("拠点数", x - 15, y + margin, alpha_tmp);
@@ -866,7 +864,7 @@ namespace CL15
                 {
                     if (block_num == 2)
                     {
-                        alpha_tmp = (int)((float)alpha * alpharate_mes_last);
+                        alpha_tmp = (int)(alpha * alpharate_mes_last);
                     }
                     else
                     {
@@ -903,14 +901,13 @@ namespace CL15
                     {
                         if (alpha == 255)
                         {
-                            alpha_tmp = (int)((float)alpha * alpharate_mes_last);
+                            alpha_tmp = (int)(alpha * alpharate_mes_last);
                         }
                         else
                         {
                             // While the window itself fades, the rank stage fades twice as fast.
                             // For example, alpha 200 gives 145, and any alpha under 128 gives 0.
-                            int tmpmaa = 255 - alpha;
-                            alpha_tmp = 255 - tmpmaa * 2;
+                            alpha_tmp = 255 - (255 - alpha) * 2;
                             if (alpha_tmp < 0)
                             {
                                 alpha_tmp = 0;
