@@ -380,7 +380,7 @@ namespace CL15
 			{
 				Gekiha_Kuroikiri++;
 				Seishin += 2;
-				Seishin += (int)ItemList[11].ItemSyoriCalc();
+				Seishin += (int)ItemList[(int)ItemParam.ITEM_NAME.Maryoku_Shinzui].ItemSyoriCalc();
 			}
 			else
 			{
@@ -419,7 +419,7 @@ namespace CL15
 			int syuturyoku = exp;
 			float maryoku_bonus = CL15D.GetFloat(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.UNIT_BONUS, player_seiryoku);
 			maryoku_bonus *= CL15D.GetFloat(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.EXP_BONUS, CurSyahon);
-			maryoku_bonus *= ItemList[5].ItemSyoriCalc();
+			maryoku_bonus *= ItemList[(int)ItemParam.ITEM_NAME.Kenjya_No_Hai].ItemSyoriCalc();
 			syuturyoku = (int)(syuturyoku * maryoku_bonus);
 
 			int chara_type = CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, unit_snum);
@@ -534,7 +534,7 @@ namespace CL15
 			float maryoku_bonus = CL15D.GetFloat(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.MARYOKU_BONUS, CurSyahon);
 			float seirkyu_bonus = CL15D.GetFloat(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.MARYOKU_BONUS, PlayerSeiryoku);
 			int num_point = CL16G.SLG_Main_Ref.GetPointNum(PlayerSeiryoku);
-			float item_rate = 1 + 0.3f * ItemList[10].ItemSyoriCalc();	//魔力上昇
+			float item_rate = 1 + 0.3f * ItemList[(int)ItemParam.ITEM_NAME.Nenki_No_Haitta_Hue].ItemSyoriCalc();	//魔力上昇
 			// The multipliers add on top of one another rather than multiplying, with each counted
 			// above 1. Two factors of 1.0 and an item rate of 1.0 give 1.0.
 			float bonus_rate = maryoku_bonus + seirkyu_bonus + item_rate - 2;
