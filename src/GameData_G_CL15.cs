@@ -264,9 +264,9 @@ namespace CL15
 					// (unit, then the second value). A unit number of -1 leaves the slot empty.
 					for (int j = 0; j < 2; j++)	//最初の部隊は2つ
 					{
-						int unit_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, 14 + j * 2, i);
-						int kouhyou_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, 15 + j * 2, i);
-						if (unit_num != -1)
+						int unit_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, (int)DMAP.INIT_UNIT1_TYPE + j * 2, i);
+						int kouhyou_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, (int)DMAP.INIT_UNIT1_HP + j * 2, i);
+						if (unit_num != CL15C.NOUNIT)
 						{
 							CL16G.MapPoCont.SetUnit(i, j,
 								unit_num, kouhyou_num, false, MapPoList[i].CurSeiryoku, -1);
