@@ -265,11 +265,11 @@ namespace CL15
 					for (int j = 0; j < 2; j++)	//最初の部隊は2つ
 					{
 						int unit_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, (int)DMAP.INIT_UNIT1_TYPE + j * 2, i);
-						int kouhyou_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, (int)DMAP.INIT_UNIT1_HP + j * 2, i);
+						int unit_hp = CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, (int)DMAP.INIT_UNIT1_HP + j * 2, i);
 						if (unit_num != CL15C.NOUNIT)
 						{
 							CL16G.MapPoCont.SetUnit(i, j,
-								unit_num, kouhyou_num, false, MapPoList[i].CurSeiryoku, -1);
+								unit_num, unit_hp, false, MapPoList[i].CurSeiryoku, -1);
 						}
 					}
 				}
