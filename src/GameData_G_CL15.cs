@@ -548,12 +548,12 @@ namespace CL15
 		public static int CalcBonus_Kyoten(int num_point, float s_bonusrate)
 		{
 			// num_point/2 is integer division before the float conversion, so 7 points count as 3.
-			int yoyci = (int)((float)(num_point / 2) * s_bonusrate);
+			int bonus = (int)((float)(num_point / 2) * s_bonusrate);
 			// Point and unit bonuses are capped at 99. Faction and roaming-unit bonuses have no
 			// cap.
-			if (yoyci < 100)
+			if (bonus < 100)
 			{
-				return yoyci;
+				return bonus;
 			}
 			else
 			{
@@ -562,10 +562,10 @@ namespace CL15
 		}
 		public static int CalcBonus_GekihaUnit(int num_gekihaunit, float s_bonusrate)
 		{
-			int yoyci = (int)((float)num_gekihaunit * 0.75f * s_bonusrate);
-			if (yoyci < 100)
+			int bonus = (int)((float)num_gekihaunit * 0.75f * s_bonusrate);
+			if (bonus < 100)
 			{
-				return yoyci;
+				return bonus;
 			}
 			else
 			{
@@ -574,13 +574,13 @@ namespace CL15
 		}
 		public static int CalcBonus_GekihaSeiryoku(int num_gekiha_seiryoku, float s_bonusrate)
 		{
-			int yoyci = (int)((float)num_gekiha_seiryoku * s_bonusrate * 3);
-			return yoyci;
+			int bonus = (int)((float)num_gekiha_seiryoku * s_bonusrate * 3);
+			return bonus;
 		}
 		public static int CalcBonus_GekihaKuroikiri(int num_gekiha_kuroikiri, float s_bonusrate)
 		{
-			int yoyci = (int)((float)num_gekiha_kuroikiri * s_bonusrate * 0.5f);
-			return yoyci;
+			int bonus = (int)((float)num_gekiha_kuroikiri * s_bonusrate * 0.5f);
+			return bonus;
 		}
 
 		/// <summary>
