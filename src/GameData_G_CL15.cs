@@ -428,13 +428,13 @@ namespace CL15
 				// Type-2 units divide by (Lv-4)*10+100, so gains are full at Lv 4 and shrink by
 				// about a tenth per level above that. At Lv 0 the divisor is 60, which scales 30
 				// experience up to 50.
-				syuturyoku = (int)(syuturyoku * (100.0f / (float)(((UnitList[unit_snum].Lv - 4) * 10) + 100.0f)));
+				syuturyoku = (int)(syuturyoku * (100.0f / (((UnitList[unit_snum].Lv - 4) * 10) + 100.0f)));
 			}
 			else
 			{
 				// Other units divide by Lv*10+90, so at Lv 1 gains are unscaled and at Lv 11 they
 				// are halved: 40 experience becomes 20.
-				syuturyoku = (int)(syuturyoku * (100.0f / (float)((UnitList[unit_snum].Lv * 10) + 90.0f)));
+				syuturyoku = (int)(syuturyoku * (100.0f / ((UnitList[unit_snum].Lv * 10) + 90.0f)));
 			}
 
 			// The scaled gain is floored at 1, so any qualifying call always adds some experience
@@ -548,7 +548,7 @@ namespace CL15
 		public static int CalcBonus_Kyoten(int num_point, float s_bonusrate)
 		{
 			// num_point/2 is integer division before the float conversion, so 7 points count as 3.
-			int bonus = (int)((float)(num_point / 2) * s_bonusrate);
+			int bonus = (int)((num_point / 2) * s_bonusrate);
 			// Point and unit bonuses are capped at 99. Faction and roaming-unit bonuses have no
 			// cap.
 			if (bonus < 100)
@@ -562,7 +562,7 @@ namespace CL15
 		}
 		public static int CalcBonus_GekihaUnit(int num_gekihaunit, float s_bonusrate)
 		{
-			int bonus = (int)((float)num_gekihaunit * 0.75f * s_bonusrate);
+			int bonus = (int)(num_gekihaunit * 0.75f * s_bonusrate);
 			if (bonus < 100)
 			{
 				return bonus;
@@ -574,13 +574,11 @@ namespace CL15
 		}
 		public static int CalcBonus_GekihaSeiryoku(int num_gekiha_seiryoku, float s_bonusrate)
 		{
-			int bonus = (int)((float)num_gekiha_seiryoku * s_bonusrate * 3);
-			return bonus;
+			return (int)(num_gekiha_seiryoku * s_bonusrate * 3);
 		}
 		public static int CalcBonus_GekihaKuroikiri(int num_gekiha_kuroikiri, float s_bonusrate)
 		{
-			int bonus = (int)((float)num_gekiha_kuroikiri * s_bonusrate * 0.5f);
-			return bonus;
+			return (int)(num_gekiha_kuroikiri * s_bonusrate * 0.5f);
 		}
 
 		/// <summary>
