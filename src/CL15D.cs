@@ -1010,18 +1010,18 @@ namespace CL15
 
                     }
                     //--------   
-                    int false_syahon = -1;
+                    int target_item = -1;
                     if (nbishiro.Count != 0)
                     {
-                        false_syahon = nbishiro[Dd_LIB.DdFunc.GetRandomNum(0,
+                        target_item = nbishiro[Dd_LIB.DdFunc.GetRandomNum(0,
                             nbishiro.Count)];
                         EveParamList[param_item_number][ee].UpParam[0] = 2;
-                        EveParamList[param_item_number][ee].Target[0] = false_syahon;
+                        EveParamList[param_item_number][ee].Target[0] = target_item;
                         EveParamList[param_item_number][ee].UpRate[0] = 1;
                         EveParamList[param_item_number][ee].Dst_Maryoku = 0;
                         // The cost rises by 5 for each purchase. An item bought twice costs 20 +
                         // 10 = 30.
-                        EveParamList[param_item_number][ee].Dst_Seishin = 20 + GameG_CL15.ItemList[false_syahon].ShopBuyNum * 5;
+                        EveParamList[param_item_number][ee].Dst_Seishin = 20 + GameG_CL15.ItemList[target_item].ShopBuyNum * 5;
                     }
                     else
                     {
