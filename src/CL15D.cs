@@ -626,15 +626,15 @@ namespace CL15
                 posiy - 84);
             //-------------
             string makousyou;
-            int tnum;
+            int makousyou_num;
             makousyou = CL15D.GetString(CL15D.FORMAT.EVENT,
                 eve_num,
                 DEVENT.MAKOUSYOU1,
                 snum);
-            tnum = GetMakousyouNum(makousyou);
-            if (tnum != -1)
+            makousyou_num = GetMakousyouNum(makousyou);
+            if (makousyou_num != -1)
             {
-                MakousyouMark.ChangeUseVertexNum(tnum);
+                MakousyouMark.ChangeUseVertexNum(makousyou_num);
                 MakousyouMark.Draw(posix + 29,
                            posiy - 53);
             }
@@ -644,10 +644,10 @@ namespace CL15
                 eve_num,
                 DEVENT.MAKOUSYOU2,
                 snum);
-            tnum = GetMakousyouNum(makousyou);
-            if (tnum != -1)
+            makousyou_num = GetMakousyouNum(makousyou);
+            if (makousyou_num != -1)
             {
-                MakousyouMark.ChangeUseVertexNum(tnum);
+                MakousyouMark.ChangeUseVertexNum(makousyou_num);
                 MakousyouMark.Draw(posix + 29 + 41,
                            posiy - 53);
             }
@@ -909,8 +909,8 @@ namespace CL15
                         {
                             break;
                         }
-                        int tnum = GetMakousyouNum(makousyou);
-                        EveParamList[r][a].Makousyou.Add(tnum);
+                        int makousyou_num = GetMakousyouNum(makousyou);
+                        EveParamList[r][a].Makousyou.Add(makousyou_num);
                     }
                 }
 
