@@ -84,7 +84,7 @@ namespace CL15
 			NextPointNum = new List<int>();
 			for (int i = 0; i < 4; i++)
 			{
-				int nextpo_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)((int)DMAP.LINK_0 + i), num_sdata);
+				int nextpo_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.LINK_0 + i, num_sdata);
 				// A neighbour flagged NOUSE is stored as -1, so later loops that check for >= 0
 				// skip it.
 				if ((nextpo_num != -1) && (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.NOUSE, nextpo_num) == 1))
@@ -313,7 +313,7 @@ namespace CL15
 			// an enemy.
 			for (int i = 0; i < Enemy_PowerRatio_Surrond.Length; i++)
 			{
-				nextpo_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)(DMAP.LINK_0 + i), DataSNum);
+				nextpo_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.LINK_0 + i, DataSNum);
 
 				if ((nextpo_num != -1) && (polist[nextpo_num].IsUse == true))
 				{
@@ -335,7 +335,7 @@ namespace CL15
 
 			for (int i = 0; i < Enemy_PowerRatio_Surrond.Length; i++)
 			{
-				nextpo_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)(DMAP.LINK_0 + i), DataSNum);
+				nextpo_num = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.LINK_0 + i, DataSNum);
 
 				if (nextpo_num == -1)
 				{
