@@ -415,7 +415,7 @@ namespace CL15
                      break;
                 case MODE_MOVE_TO_SLG.SELECT_SEIRYOKU:
                      FuncNumber = 2;
-                     CurMode = SLG_MainTask.MODE.SELECT_SEIRYOKU_FADEIN;
+                     CurMode = MODE.SELECT_SEIRYOKU_FADEIN;
                     {
                         // When no entry in CanSelectSeiryoku is 0, every entry is reloaded from
                         // the INIT_SELECTABLE data.
@@ -440,15 +440,15 @@ namespace CL15
                      FuncNumber = 4;
                     if (isneed_loadwait == true)
                     {
-                        CurMode = SLG_MainTask.MODE.SLG_MAPLOAD_WAIT;
+                        CurMode = MODE.SLG_MAPLOAD_WAIT;
                     }
                     else if (mapnum != -1)
                     {
-                        CurMode = SLG_MainTask.MODE.SLG_MAPLOAD_WAIT;
+                        CurMode = MODE.SLG_MAPLOAD_WAIT;
                     }
                     else
                     {
-                        CurMode = SLG_MainTask.MODE.SLG_FADIN_FROM_SAVELOAD;
+                        CurMode = MODE.SLG_FADIN_FROM_SAVELOAD;
                     }
                     
                     CL16G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(4 + GameG_CL15.CurSyahon), true);
@@ -490,7 +490,7 @@ namespace CL15
                     LoadWaitFrame--;
                     if (LoadWaitFrame == 0)
                     {
-                        CurMode = SLG_MainTask.MODE.SLG_FADEIN;
+                        CurMode = MODE.SLG_FADEIN;
                         CL16G.MI.InitSetForSLG();
                     }
                     is_window_draw = true;
@@ -500,7 +500,7 @@ namespace CL15
                     if (FadeAlpha < 0)
                     {
                         FadeAlpha = 0;
-                        CurMode = SLG_MainTask.MODE.SLG_MAIN;
+                        CurMode = MODE.SLG_MAIN;
                     }
                     is_window_draw = true;
                     break;
@@ -538,7 +538,7 @@ namespace CL15
                                 break;
                             case MainInterface.BUTTON_ORDER.TURNEND:
                                 FuncNumber = 5;
-                                CurMode = SLG_MainTask.MODE.ENEMY_FIRST;
+                                CurMode = MODE.ENEMY_FIRST;
                                 GameG_CL15.CurHyouji = 0;
                                 GameG_CL15.TempHyouji = (-1);
                                 is_window_draw = true;
@@ -709,7 +709,7 @@ namespace CL15
                         CL16G.Title_Ref.MoveToTitle();
                         FadeAlpha = 255;
                         FuncNumber = 0;
-                        CurMode = SLG_MainTask.MODE.SELECT_MAPLOAD_WAIT;
+                        CurMode = MODE.SELECT_MAPLOAD_WAIT;
                     }
                     break;
                 case MODE.SLG_FADEOUT_TO_SAVE:
@@ -1213,7 +1213,7 @@ namespace CL15
                 }
                 switch (B_Result[CurResult].Type)
                 {
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.POINT_ATTAKCPOINT_NOUNIT:
+                    case BattleResult.TYPE.POINT_ATTAKCPOINT_NOUNIT:
                         // Timer0 == 0 and Timer1 == 0 mark the first frame of a step. The sound
                         // and effect start only then. Every step must zero both timers before
                         // moving on, or the next step's start is missed.
@@ -1502,7 +1502,7 @@ namespace CL15
                 }
                 switch (B_Result[CurResult].Type)
                 {
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.POINT_ATTAKCPOINT_NOUNIT:
+                    case BattleResult.TYPE.POINT_ATTAKCPOINT_NOUNIT:
                         if (Timer1 % 2 == 1)
                         {
                             int base_temp = B_Result[CurResult].BasePoNum, basepart_temp = B_Result[CurResult].BasePoPartNum;
@@ -1514,7 +1514,7 @@ namespace CL15
                             CL16G.UMark.DrawFront(polist[target_temp].Posi_X + mapmove_x + 3 + targetpart_temp * 41, polist[target_temp].Posi_Y + mapmove_y + 3, UnitMark.FRONT_TEX.RED, 255);
                         }
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.POINT_ATTACKPOINT:
+                    case BattleResult.TYPE.POINT_ATTACKPOINT:
                         if (Timer1 % 2 == 1)
                         {
                             int base_temp = B_Result[CurResult].BasePoNum, basepart_temp = B_Result[CurResult].BasePoPartNum;
@@ -1530,19 +1530,19 @@ namespace CL15
                             }
                         }
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.POINT_DIFFENCE:
+                    case BattleResult.TYPE.POINT_DIFFENCE:
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.POINT_MOVE_AFTERDIFFENCE:
+                    case BattleResult.TYPE.POINT_MOVE_AFTERDIFFENCE:
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.UNIT_ATTACK:
+                    case BattleResult.TYPE.UNIT_ATTACK:
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.UNIT_RENKEI_ATTACK:
+                    case BattleResult.TYPE.UNIT_RENKEI_ATTACK:
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.UNIT_DIFFENCE:
+                    case BattleResult.TYPE.UNIT_DIFFENCE:
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.UNIT_ATTACK_MULTI:
+                    case BattleResult.TYPE.UNIT_ATTACK_MULTI:
                         break;
-                    case CL15.SLG_MainTask.BattleController.BattleResult.TYPE.LAST_UNITMOVE:
+                    case BattleResult.TYPE.LAST_UNITMOVE:
                         break;
                     default:
                         Dd_LIB.MsgBox.Show("未実装の攻撃処理です：" + B_Result[CurResult].Type.ToString());
@@ -3747,7 +3747,7 @@ namespace CL15
         /// <param name="snum2">勢力番号２</param>
         /// <param name="condition">検索条件</param>
         /// <returns></returns>
-        public List<int> SearchPoint(int snum1, int snum2, SLG_MainTask.SEARCH_CONDITION condition)
+        public List<int> SearchPoint(int snum1, int snum2, SEARCH_CONDITION condition)
         {
             List<int> rlist;
             rlist = new List<int>();
@@ -3757,14 +3757,14 @@ namespace CL15
                 {
                     switch (condition)
                     {
-                        case CL15.SLG_MainTask.SEARCH_CONDITION.ALL_SEIRYOKU_POINT:
+                        case SEARCH_CONDITION.ALL_SEIRYOKU_POINT:
                             if (GameG_CL15.MapPoList[i].CurSeiryoku != snum1)
                             {
                                 continue;
                             }
                             rlist.Add(i);
                             break;
-                        case CL15.SLG_MainTask.SEARCH_CONDITION.NEXT_ENEMY_POINT:
+                        case SEARCH_CONDITION.NEXT_ENEMY_POINT:
                             if (GameG_CL15.MapPoList[i].CurSeiryoku != snum1)
                             {
                                 continue;
@@ -3791,7 +3791,7 @@ namespace CL15
                                 }
                             }
                             break;
-                        case CL15.SLG_MainTask.SEARCH_CONDITION.NEXT_NOT_ENEMY_POINT:
+                        case SEARCH_CONDITION.NEXT_NOT_ENEMY_POINT:
                             if (GameG_CL15.MapPoList[i].CurSeiryoku != snum1)
                             {
                                 continue;
@@ -3818,7 +3818,7 @@ namespace CL15
                             }
                             rlist.Add((int)i);
                             break;
-                        case CL15.SLG_MainTask.SEARCH_CONDITION.ENEMY_POINT_NEXT_TO_MYPOINT:
+                        case SEARCH_CONDITION.ENEMY_POINT_NEXT_TO_MYPOINT:
                             if (GameG_CL15.MapPoList[i].CurSeiryoku == snum1)
                             {
                                 continue;
