@@ -3779,7 +3779,7 @@ namespace CL15
                                     {
                                         if (GameG_CL15.MapPoList[next].CurSeiryoku != snum1)
                                         {
-                                            rlist.Add((int)i);
+                                            rlist.Add(i);
                                             flag = true;
                                             break;
                                         }
@@ -3816,7 +3816,7 @@ namespace CL15
                                     continue;
                                 }
                             }
-                            rlist.Add((int)i);
+                            rlist.Add(i);
                             break;
                         case SEARCH_CONDITION.ENEMY_POINT_NEXT_TO_MYPOINT:
                             if (GameG_CL15.MapPoList[i].CurSeiryoku == snum1)
@@ -3832,7 +3832,7 @@ namespace CL15
                                     {
                                         if (GameG_CL15.MapPoList[next].CurSeiryoku == snum1)
                                         {
-                                            rlist.Add((int)i);
+                                            rlist.Add(i);
                                             break;
                                         }
                                     }
