@@ -1576,12 +1576,12 @@ namespace CL15
 
                             // Status code 5 (CONFUSE) also cancels the counter. Code 8 turns into
                             // TURNEND, which SetResult applies to the attacker.
-                            if (get_stchenge == 5)
+                            if (get_stchenge == (int)UnitParam.UNIT_STATUS.CONFUSE)
                             {
                                 status = UnitParam.UNIT_STATUS.CONFUSE;
                                 counter_part = -1;
                             }
-                            else if (get_stchenge == 8)
+                            else if (get_stchenge == (int)UnitParam.UNIT_STATUS.TURNEND)
                             {
                                 status = UnitParam.UNIT_STATUS.TURNEND;
                             }
@@ -1624,16 +1624,16 @@ namespace CL15
                                 int counter_part = CheckBattle_IsCounter(defent_po, defent_popart, b_po, b_popart, po_list);
                                 int get_stchenge = IsChangeStatus(defent_po, defent_popart, b_po, b_popart, po_list);
                                 UnitParam.UNIT_STATUS status = UnitParam.UNIT_STATUS.NORMAL;
-                                if (get_stchenge == 5)
+                                if (get_stchenge == (int)UnitParam.UNIT_STATUS.CONFUSE)
                                 {
                                     status = UnitParam.UNIT_STATUS.CONFUSE;
                                     counter_part = -1;
                                 }
-                                else if (get_stchenge == 6)
+                                else if (get_stchenge == (int)UnitParam.UNIT_STATUS.GOUKA)
                                 {
                                     status = UnitParam.UNIT_STATUS.GOUKA;
                                 }
-                                else if (get_stchenge == 8)
+                                else if (get_stchenge == (int)UnitParam.UNIT_STATUS.TURNEND)
                                 {
                                     status = UnitParam.UNIT_STATUS.TURNEND;
                                 }
@@ -1685,16 +1685,16 @@ namespace CL15
                             int counter_part = CheckBattle_IsCounter(t_po, b_type, b_po, b_popart, po_list);
                             int get_stchenge = IsChangeStatus(t_po, b_type, b_po, b_popart, po_list);
                             UnitParam.UNIT_STATUS status = UnitParam.UNIT_STATUS.NORMAL;
-                            if (get_stchenge == 5)
+                            if (get_stchenge == (int)UnitParam.UNIT_STATUS.CONFUSE)
                             {
                                 status = UnitParam.UNIT_STATUS.CONFUSE;
                                 counter_part = -1;
                             }
-                            else if (get_stchenge == 6)
+                            else if (get_stchenge == (int)UnitParam.UNIT_STATUS.GOUKA)
                             {
                                 status = UnitParam.UNIT_STATUS.GOUKA;
                             }
-                            else if (get_stchenge == 8)
+                            else if (get_stchenge == (int)UnitParam.UNIT_STATUS.TURNEND)
                             {
                                 status = UnitParam.UNIT_STATUS.TURNEND;
                             }
@@ -1780,7 +1780,7 @@ namespace CL15
             {
                 if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.BOUEI, polist[tar_po].Unit[tar_popart].BaseUnitNum) != -1)
                 {
-                    return 8;
+                    return (int)UnitParam.UNIT_STATUS.TURNEND;
                 }
                 else
                 {
