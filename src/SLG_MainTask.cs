@@ -627,11 +627,11 @@ namespace CL15
                                     int setunit_hp = -1;
                                     switch (F4_SelectedNaiseiType)
                                     {
-                                        case 3:
+                                        case (int)NaiseiParam.NAISEI_TYPE.BOUEI:
                                             setunit_num = 33;
                                             setunit_hp = 2;
                                             break;
-                                        case 4:
+                                        case (int)NaiseiParam.NAISEI_TYPE.SYUBIHEI:
                                             setunit_num = 34;
                                             setunit_hp = 30;
                                             break;
