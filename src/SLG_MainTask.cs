@@ -2891,7 +2891,7 @@ namespace CL15
             {
                 level_rate = 0.85f;
             }
-            else if (GameG_CL15.GameLevel == 4 && cur_seiryoku != player_seiryoku && GameG_CL15.SeiryokuList[cur_seiryoku].SType == 0)
+            else if (GameG_CL15.GameLevel == 4 && cur_seiryoku != player_seiryoku && GameG_CL15.SeiryokuList[cur_seiryoku].SType == SeiryokuParam.SeiryokuType.MAIN)
             {
                 level_rate = 1.5f;
             }
