@@ -648,8 +648,8 @@ namespace CL15
                                 {
                                     int seir = GameG_CL15.MapPoList[F4_CurSelectedPointNum].CurSeiryoku;
                                     int unit_num = GameG_CL15.MapPoList[F4_CurSelectedPointNum].Unit[F4_CurSelectedPointPartNum].BaseUnitNum;
-                                    int cur_hp = GameG_CL15.MapPoList[F4_CurSelectedPointNum].Unit[F4_CurSelectedPointPartNum].TurnEnd;
-                                    if (unit_num != CL15C.NOUNIT && cur_hp != 2 && GameG_CL15.PlayerSeiryoku == seir)
+                                    int turn_end = GameG_CL15.MapPoList[F4_CurSelectedPointNum].Unit[F4_CurSelectedPointPartNum].TurnEnd;
+                                    if (unit_num != CL15C.NOUNIT && turn_end != 2 && GameG_CL15.PlayerSeiryoku == seir)
                                     {
                                         CurUnitCont.SetData(F4_CurSelectedPointNum, (CursolUnitController.POINT_DIRECTION)F4_CurSelectedPointPartNum);
                                     }
