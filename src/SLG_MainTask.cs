@@ -2739,7 +2739,7 @@ namespace CL15
                         {
                             continue;
                         }
-                        int base_po = -1, popart = -1;
+                        int tar_po = -1, tar_popart = -1;
                         for (int j = 0; j < po_list[i].NextPointNum.Count; j++)
                         {
                             int cur_po = po_list[i].NextPointNum[j];
@@ -2747,23 +2747,23 @@ namespace CL15
                             {
                                 if (po_list[cur_po].Unit[0].BaseUnitNum == CL15C.NOUNIT)
                                 {
-                                    popart = 0;
+                                    tar_popart = 0;
                                 }
                                 else if (po_list[cur_po].Unit[1].BaseUnitNum == CL15C.NOUNIT)
                                 {
-                                    popart = 1;
+                                    tar_popart = 1;
                                 }
-                                if (popart != -1)
+                                if (tar_popart != -1)
                                 {
-                                    base_po = cur_po;
+                                    tar_po = cur_po;
                                     break;
                                 }
                             }
                         }
 
-                        if (popart != -1)
+                        if (tar_popart != -1)
                         {
-                            this.E_Order.Add(new EnemyOrder(base_po, popart, i, base_popart, -1, -1));
+                            this.E_Order.Add(new EnemyOrder(tar_po, tar_popart, i, base_popart, -1, -1));
                         }
                     }
                 }
