@@ -2563,14 +2563,14 @@ namespace CL15
                 }
                 public void CalcHeal(int base_po, int base_popart, List<MapPoint> polist, int damage)
                 {
-                    int x = -1;
+                    int heal_type = -1;
                     float power = 0;
                     // A MAKOU attacker heals itself at 40% of the damage. Otherwise a unit with
                     // the HEAL flag heals its partner at HEAL_POWER/100, and only when that
                     // partner slot holds a unit.
                     if (polist[base_po].Unit[base_popart].Status == UnitParam.UNIT_STATUS.MAKOU)
                     {
-                        x = 0;
+                        heal_type = 0;
                         power = 0.4f;
                     }
                     else
@@ -2594,13 +2594,13 @@ namespace CL15
                             }
                             if (power_up == true)
                             {
-                                x = 1;
+                                heal_type = 1;
                                 power = CL15D.GetFloat(CL15D.FORMAT.UNIT, 0, DUNIT.HEAL_POWER, polist[base_po].Unit[base_popart].BaseUnitNum) / 100;
                             }
                         }
 
                     }
-                    if (x == -1)
+                    if (heal_type == -1)
                     {
                         return;
                     }
@@ -2615,11 +2615,11 @@ namespace CL15
 
                     //回復は％回復です。
                     int damagesa = (int)(damage * power);
-                    if (x != -1 && damagesa <= 3)
+                    if (heal_type != -1 && damagesa <= 3)
                     {
                         damagesa = 3;
                     }
-                    switch (x)
+                    switch (heal_type)
                     {
                         //マコウ
                         case 0:
