@@ -3501,22 +3501,22 @@ namespace CL15
                         }
                         break;
                     case NaiseiParam.NAISEI_TYPE.BOUEI:
-                        Point value = this.CheckNaiseiUnitPoint();
-                        if (value.X != -1)
+                        Point bouei_point = this.CheckNaiseiUnitPoint();
+                        if (bouei_point.X != -1)
                         {
-                            sentaku_po = value.X;
+                            sentaku_po = bouei_point.X;
                             // BOUEI places unit 33 with 2 HP and SYUBIHEI places unit 34 with 30
                             // HP. These are the same values the player's placement uses for naisei
                             // types 3 and 4.
-                            CL16G.MapPoCont.SetUnit(value.X, value.Y, 33, 2, true, GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku);
+                            CL16G.MapPoCont.SetUnit(bouei_point.X, bouei_point.Y, 33, 2, true, GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku);
                         }
                         break;
                     case NaiseiParam.NAISEI_TYPE.SYUBIHEI:
-                        Point value2 = this.CheckNaiseiUnitPoint();
-                        if (value2.X != -1)
+                        Point syubihei_point = this.CheckNaiseiUnitPoint();
+                        if (syubihei_point.X != -1)
                         {
-                            sentaku_po = value2.X;
-                            CL16G.MapPoCont.SetUnit(value2.X, value2.Y, 34, 30, true, GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku);
+                            sentaku_po = syubihei_point.X;
+                            CL16G.MapPoCont.SetUnit(syubihei_point.X, syubihei_point.Y, 34, 30, true, GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku);
                         }
                         break;
                 }
