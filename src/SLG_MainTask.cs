@@ -3771,7 +3771,7 @@ namespace CL15
                             }
                             else
                             {
-                                bool flag = false;
+                                bool is_next_enemy = false;
                                 for (int j = 0; j < GameG_CL15.MapPoList[i].NextPointNum.Count; j++)
                                 {
                                     int next = GameG_CL15.MapPoList[i].NextPointNum[j];
@@ -3780,12 +3780,12 @@ namespace CL15
                                         if (GameG_CL15.MapPoList[next].CurSeiryoku != snum1)
                                         {
                                             rlist.Add(i);
-                                            flag = true;
+                                            is_next_enemy = true;
                                             break;
                                         }
                                     }
                                 }
-                                if (flag == true)
+                                if (is_next_enemy == true)
                                 {
                                     continue;
                                 }
@@ -3798,7 +3798,7 @@ namespace CL15
                             }
                             else
                             {
-                                bool flag = false;
+                                bool is_next_enemy = false;
                                 for (int j = 0; j < GameG_CL15.MapPoList[i].NextPointNum.Count; j++)
                                 {
                                     int next = GameG_CL15.MapPoList[i].NextPointNum[j];
@@ -3806,12 +3806,12 @@ namespace CL15
                                     {
                                         if (GameG_CL15.MapPoList[next].CurSeiryoku != snum1)
                                         {
-                                            flag = true;
+                                            is_next_enemy = true;
                                             break;
                                         }
                                     }
                                 }
-                                if (flag == true)
+                                if (is_next_enemy == true)
                                 {
                                     continue;
                                 }
