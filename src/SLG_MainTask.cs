@@ -762,12 +762,12 @@ namespace CL15
             {
                 // TempHyouji overrides CurHyouji while it is not -1. The value 0 selects the unit
                 // view and 1 selects the naisei view.
-                int chui = GameG_CL15.CurHyouji;
+                int hyouji = GameG_CL15.CurHyouji;
                 if (GameG_CL15.TempHyouji != -1)
                 {
-                    chui = GameG_CL15.TempHyouji;
+                    hyouji = GameG_CL15.TempHyouji;
                 }
-                if (chui == 0)
+                if (hyouji == 0)
                 {
                     F4_CurSelectedPointNum = CL16G.MapPoCont.Draw_ForSLGMain(GameG_CL15.MapMove.X, GameG_CL15.MapMove.Y, 255,
                         true, ref F4_CurSelectedPointPartNum, ref F4_PointCurStatus, CurUnitCont.GetCurMode(), CurUnitCont, CL16G.UMark.GetCurMovingUnit(), CurUnitCont.GetCurSelectedUnitListNum());
