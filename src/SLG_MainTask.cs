@@ -918,13 +918,13 @@ namespace CL15
             {
                 if (EnemyFunc_Init(ref GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku, GameG_CL15.SeiryokuList, GameG_CL15.MapPoList) == true)
                 {
-                    bool is_draw0pp = false;
-                    bool is_all0pp = false;
+                    bool is_player_point = false;
+                    bool is_allturn_zero = false;
                     for (int i = 0; i < GameG_CL15.MapPoList.Count; i++)
                     {
                         if (GameG_CL15.MapPoList[i].IsUse == true && GameG_CL15.MapPoList[i].CurSeiryoku == GameG_CL15.PlayerSeiryoku)
                         {
-                            is_draw0pp = true;
+                            is_player_point = true;
                             break;
                         }
                     }
@@ -933,19 +933,19 @@ namespace CL15
                         case GAMEMODE.TURN_50:
                             if (GameG_CL15.CurTurn > 50)
                             {
-                                is_all0pp = true;
+                                is_allturn_zero = true;
                             }
                             break;
                         case GAMEMODE.TURN_100:
                             if (GameG_CL15.CurTurn > 100)
                             {
-                                is_all0pp = true;
+                                is_allturn_zero = true;
                             }
                             break;
                         case GAMEMODE.TURN_150:
                             if (GameG_CL15.CurTurn > 150)
                             {
-                                is_all0pp = true;
+                                is_allturn_zero = true;
                             }
                             break;
                     }
@@ -958,13 +958,13 @@ namespace CL15
                         InfoWindowCont.StartWindowDraw(SLG_InfoWindow.WindowType.TURNEND, SLG_InfoWindow.EndType.CLEAR);
                         CL16G.Sound.Play_SLGSound(CL15SoundControler.SLG_SOUND.SYAHON_END);
                     }
-                    else if (is_all0pp == true)
+                    else if (is_allturn_zero == true)
                     {
                         CurMode = MODE.ENEMY_TURNEND_WINDOW;
                         InfoWindowCont.StartWindowDraw(SLG_InfoWindow.WindowType.TURNEND, SLG_InfoWindow.EndType.ALLTURN_ZERO);
                         CL16G.Sound.Play_SLGSound(CL15SoundControler.SLG_SOUND.SYAHON_END);
                     }
-                    else if (is_draw0pp == false)
+                    else if (is_player_point == false)
                     {
                         CurMode = MODE.ENEMY_TURNEND_WINDOW;
                         InfoWindowCont.StartWindowDraw(SLG_InfoWindow.WindowType.TURNEND, SLG_InfoWindow.EndType.NO_POINT);
