@@ -354,7 +354,7 @@ namespace CL15
                         CurMode = MODE.SLG_MAIN;
                         CL16G.MI.InitSetForSLG();
                         // The music index is 4 + CurSyahon.
-                        CL16G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(4 + GameG_CL15.CurSyahon), true);
+                        CL16G.Music.Play(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon, true);
                     }
                     break;
             }
@@ -451,7 +451,7 @@ namespace CL15
                         CurMode = MODE.SLG_FADIN_FROM_SAVELOAD;
                     }
                     
-                    CL16G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(4 + GameG_CL15.CurSyahon), true);
+                    CL16G.Music.Play(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon, true);
                      
                     break;
             }
@@ -3638,7 +3638,7 @@ namespace CL15
         {
             for (int i = 0; i < 4; i++)
             {
-                if (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)((int)DMAP.LINK_0 + i), po1) == po2)
+                if (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.LINK_0 + i, po1) == po2)
                 {
                     return true;
                 }
