@@ -2290,18 +2290,18 @@ namespace CL15
                     // the player attacks, and item 2 applies when the player is attacked.
                     if (isattack == true && polist[BasePoNum].CurSeiryoku == GameG_CL15.PlayerSeiryoku)
                     {
-                        r_attakcpowerSuu = GameG_CL15.ItemList[0].ItemSyoriCalc();
+                        r_attakcpowerSuu = GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Honoo_No_Yubiwa].ItemSyoriCalc();
                     }
                     else if (isattack == true && polist[TargetPoNum].CurSeiryoku == GameG_CL15.PlayerSeiryoku)
                     {
-                        r_attakcpowerSuu = GameG_CL15.ItemList[2].ItemSyoriCalc();
+                        r_attakcpowerSuu = GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Sabita_Tokei].ItemSyoriCalc();
                     }
 
                     // On a counter where the attacker's TYPE is 2, item 3 is subtracted from the
                     // power factor rather than multiplied into it.
                     if (isattack == false && CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, polist[BasePoNum].Unit[BasePoPartNum].BaseUnitNum) == 2)
                     {
-                        r_attakcpowerSuu -= GameG_CL15.ItemList[3].ItemSyoriCalc();
+                        r_attakcpowerSuu -= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Fushigi_Na_Kirakira].ItemSyoriCalc();
                     }
                     //反撃か、通常ユニット同士のぶつかり合いの場合
                     if (isattack == true && isrenkei == false)
@@ -2458,7 +2458,7 @@ namespace CL15
                             {
 
                                 r_skillsuu /= 4;
-                                r_skillsuu *= GameG_CL15.ItemList[9].ItemSyoriCalc();
+                                r_skillsuu *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Inazuma_No_Tanken].ItemSyoriCalc();
                             }
                         }
                         else if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, base_t.BaseUnitNum) == 3)
@@ -2468,7 +2468,7 @@ namespace CL15
 
                                 r_skillsuu /= 2;
                             }
-                            r_skillsuu *= GameG_CL15.ItemList[1].ItemSyoriCalc();
+                            r_skillsuu *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Bannou_Yaku].ItemSyoriCalc();
 
                         }
                     }
@@ -2485,7 +2485,7 @@ namespace CL15
                             {
                                 r_skillsuu /= 2;
                             }
-                            r_skillsuu *= GameG_CL15.ItemList[1].ItemSyoriCalc();
+                            r_skillsuu *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Bannou_Yaku].ItemSyoriCalc();
 
                         }
                         else if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, to_t.BaseUnitNum) == 3)
@@ -2498,7 +2498,7 @@ namespace CL15
                             {
 
                                 r_skillsuu /= 4;
-                                r_skillsuu *= GameG_CL15.ItemList[9].ItemSyoriCalc();
+                                r_skillsuu *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Inazuma_No_Tanken].ItemSyoriCalc();
                             }
                         }
                     }
@@ -3131,7 +3131,7 @@ namespace CL15
                     {
                         int kuroikiri_num = Dd_LIB.DdFunc.GetRandomNum(CL15C.UNIT_MAKOUSYOU_END + 1, CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_MAXNUM, GameG_CL15.CurSyahon) + 1);
                         int kuroikiri_hp = CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_HP, GameG_CL15.CurSyahon);
-                        kuroikiri_hp -= (int)GameG_CL15.ItemList[4].ItemSyoriCalc();
+                        kuroikiri_hp -= (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Taiyou_No_Kagami].ItemSyoriCalc();
                         if (kuroikiri_hp < 15)
                         {
                             kuroikiri_hp = 15;
