@@ -199,7 +199,7 @@ namespace CL15
                 else
                 {
                     TDraw.Draw(no + info.GetDateString() + " " + info.GetTimeString() + "  " +
-                        GetModeString(info.GameMode) + " " + GetLevelString(info.GameLevel) +
+                        FirstSelectWindow.GetModeText((int)info.GameMode) + " " + FirstSelectWindow.GetLevelText(info.GameLevel) +
                         "\n" + info.Lap.ToString() + "周目　" + info.Turn.ToString() + "ターン　" +
                         CL15D.GetString(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.NAME, info.SyahonNum), x, y, 255);
                 }
@@ -224,48 +224,6 @@ namespace CL15
 
             //フェード
             FadeTex.Draw((int)FadeAlpha);
-        }
-
-        /// <summary>
-        /// ゲームモードの表示名 (FirstSelectWindow と同じ言葉)
-        /// </summary>
-        string GetModeString(GAMEMODE mode)
-        {
-            switch (mode)
-            {
-                case GAMEMODE.TOP:
-                    return "最大勢力化";
-                case GAMEMODE.TURN_50:
-                    return "50ターン制限";
-                case GAMEMODE.TURN_100:
-                    return "100ターン制限";
-                case GAMEMODE.TURN_150:
-                    return "150ターン制限";
-                case GAMEMODE.ALL:
-                    return "完全統一";
-            }
-            return "";
-        }
-
-        /// <summary>
-        /// 難易度の表示名 (FirstSelectWindow と同じ言葉)
-        /// </summary>
-        string GetLevelString(int level)
-        {
-            switch (level)
-            {
-                case 0:
-                    return "かんたん";
-                case 1:
-                    return "やさしめ";
-                case 2:
-                    return "ふつう";
-                case 3:
-                    return "むずかしい";
-                case 4:
-                    return "げきむず";
-            }
-            return "";
         }
 
         /// <summary>

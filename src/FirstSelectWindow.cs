@@ -116,7 +116,7 @@ namespace CL15
 				if(SelectGameModeButton[i].GetButtonStatusAndDraw(alpha)==DdButton.ButtonStatus.PUSH_STATUS){
 					ret=i;
 					// The button index is cast straight to GAMEMODE. This assumes the enum values
-					// 0 to 4 follow the same order as the labels in the switch below.
+					// 0 to 4 follow the same order as the labels in GetModeText.
 					GameG_CL15.PlayMode=(GAMEMODE)i;
 					// Selection is exclusive: clear every button first, then mark only the pushed
 					// one as SELECT.
@@ -125,25 +125,7 @@ namespace CL15
 					}
 					SelectGameModeButton[ret].SetButtonStatus(DdButton.ButtonStatus.SELECT_STATUS);
 				}
-				string mode_text="";
-				switch(i){
-				case 0:
-					mode_text="最大勢力化";
-					break;
-				case 1:
-					mode_text="50ターン制限";
-					break;
-				case 2:
-					mode_text="100ターン制限";
-					break;
-				case 3:
-					mode_text="150ターン制限";
-					break;
-				case 4:
-					mode_text="完全統一";
-					break;
-				}
-				WhitePopText.Draw(mode_text,pos_x+53,pos_y+70+i*33,alpha);
+				WhitePopText.Draw(GetModeText(i),pos_x+53,pos_y+70+i*33,alpha);
 			}
 			for(int i=0;i<SelectGameLevelButton.Length;i++){
 				// The level column is offset 225 pixels to the right of the mode column and uses
@@ -156,25 +138,7 @@ namespace CL15
 					}
 					SelectGameLevelButton[i].SetButtonStatus(DdButton.ButtonStatus.SELECT_STATUS);
 				}
-				string level_text="";
-				switch(i){
-				case 0:
-					level_text="かんたん";
-					break;
-				case 1:
-					level_text="やさしめ";
-					break;
-				case 2:
-					level_text="ふつう";
-					break;
-				case 3:
-					level_text="むずかしい";
-					break;
-				case 4:
-					level_text="げきむず";
-					break;
-				}
-				WhitePopText.Draw(level_text,pos_x+45+225,pos_y+70+i*33,alpha);
+				WhitePopText.Draw(GetLevelText(i),pos_x+45+225,pos_y+70+i*33,alpha);
 			}
 			
 			OKSyahonButton.ChangePosition(pos_x+305,pos_y+376);
@@ -211,6 +175,56 @@ namespace CL15
 				BlackText.Draw(gamemode_text,pos_x+22,pos_y+261,alpha);
 			}			
 			return ret;
+		}
+		/// <summary>
+		/// The label of mode button 0 to 4 (the GAMEMODE order). The save list shows it too.
+		/// </summary>
+		public static string GetModeText(int mode)
+		{
+			string mode_text="";
+			switch(mode){
+			case 0:
+				mode_text="最大勢力化";
+				break;
+			case 1:
+				mode_text="50ターン制限";
+				break;
+			case 2:
+				mode_text="100ターン制限";
+				break;
+			case 3:
+				mode_text="150ターン制限";
+				break;
+			case 4:
+				mode_text="完全統一";
+				break;
+			}
+			return mode_text;
+		}
+		/// <summary>
+		/// The label of level button 0 to 4. The save list shows it too.
+		/// </summary>
+		public static string GetLevelText(int level)
+		{
+			string level_text="";
+			switch(level){
+			case 0:
+				level_text="かんたん";
+				break;
+			case 1:
+				level_text="やさしめ";
+				break;
+			case 2:
+				level_text="ふつう";
+				break;
+			case 3:
+				level_text="むずかしい";
+				break;
+			case 4:
+				level_text="げきむず";
+				break;
+			}
+			return level_text;
 		}
 		/// <summary>
 		/// Disables every button and then preselects the given mode and level 2. sel_mapnum must be
