@@ -345,19 +345,13 @@ namespace CL15
                     }
                     break;
                 case MOVE.OUT:
-                    BarMove += d;
-                    if (BarMove >= h)
-                    {
-                        BarMove = h;
-                        CurMove = MOVE.NO;
-                    }
-                    break;
                 case MOVE.OUT_IN:
                     BarMove += d;
                     if (BarMove >= h)
                     {
                         BarMove = h;
-                        CurMove = MOVE.IN;
+                        //隠れきったら、OUT_INはまた出てくる
+                        CurMove = (CurMove == MOVE.OUT_IN) ? MOVE.IN : MOVE.NO;
                     }
                     break;
             }
